@@ -58,7 +58,7 @@ namespace SDialer
         /// Static, so every instance shares this log and it is disposed along with any instance.
         /// </summary>
         protected static CallLog cl = new CallLog();
-		protected System.Drawing.SizeF ScaleFactor;
+		protected System.Drawing.SizeF ScaleFactor = new System.Drawing.SizeF(1f, 1f);
 		private static bool blDialogInitialized = false;
 		private static bool blLeftHandKeyboard = false;
 		private static IntPtr SDialerHandle = IntPtr.Zero;
@@ -198,7 +198,7 @@ namespace SDialer
                     }
                     using (Graphics gr = Graphics.FromImage(bmBkg))
                     {
-                        Bitmap bm = new Bitmap(strImageFile);
+                        Bitmap bm = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
                         gr.DrawImage(bm,
                             new Rectangle(0, 0, bmBkg.Width, bmBkg.Height),
                             new Rectangle(0, 0, bm.Width, bm.Height),
@@ -212,34 +212,34 @@ namespace SDialer
                 }
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmBtCall.gif";
-                bmBtCall = new Bitmap(strImageFile);
+                bmBtCall = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmCLType.gif";
-                bmCLType = new Bitmap(strImageFile);
+                bmCLType = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmCLSelected.gif";
-                bmSelected = new Bitmap(strImageFile);
+                bmSelected = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmCLItmType.gif";
-                bmCLItmType = new Bitmap(strImageFile);
+                bmCLItmType = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmNumPad.gif";
-                bmBtLogType = new Bitmap(strImageFile);
+                bmBtLogType = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmArrUpLst.gif";
-                bmBtLogListUp = new Bitmap(strImageFile);
+                bmBtLogListUp = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmArrDnLst.gif";
-                bmBtLogListDn = new Bitmap(strImageFile);
+                bmBtLogListDn = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmBtClose.gif";
-                bmBtClose = new Bitmap(strImageFile);
+                bmBtClose = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmBtClr.gif";
-                bmBtClr = new Bitmap(strImageFile);
+                bmBtClr = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
 
                 strImageFile = SmartDialer.strImagesSubFolder + "\\bmBtCLList.gif";
-                bmBtCLList = new Bitmap(strImageFile);
+                bmBtCLList = new Bitmap(System.IO.Path.GetFullPath(strImageFile));
             }
             catch
             {

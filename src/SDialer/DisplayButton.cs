@@ -94,7 +94,7 @@ namespace SDialer
         {
             // One tick per second; the tick count is the elapsed call time in seconds.
             ActiveCallTimer.Interval = 1000;
-            ActiveCallTimer.Tick += new EventHandler(ActiveCallTimer_Tick);
+            ActiveCallTimer.Tick += new System.EventHandler(ActiveCallTimer_Tick);
             wnd.TalkInProgress += new MsgWindow.EventHandlerTalkInProgress(wnd_TalkInProgress);
             wnd.CallInProgress += new MsgWindow.EventHandlerCallInProgress(wnd_CallInProgress);
         }

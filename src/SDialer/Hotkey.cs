@@ -26,7 +26,7 @@ namespace SDialer
 
         public static void Save()
         {
-            string str = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\HotKeys.set";
+            string str = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\HotKeys.set";
             FileStream output = new FileStream(str, FileMode.Create);
             BinaryWriter writer = new BinaryWriter(output);
             // Each slot is written as an Int32 followed by two length-prefixed strings. Load reads
@@ -44,7 +44,7 @@ namespace SDialer
         public static bool Load()
         {
             bool flag = false;
-            string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\HotKeys.set";
+            string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\HotKeys.set";
             if (File.Exists(path))
             {
                 FileStream input = File.Open(path, FileMode.Open);

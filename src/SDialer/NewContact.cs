@@ -53,13 +53,16 @@ namespace SDialer
         private string strPictFileName = "";
 		private int intDlgHeight;
 		private int intScrollBarHeight;
-		protected System.Drawing.SizeF ScaleFactor;
+		protected System.Drawing.SizeF ScaleFactor = new System.Drawing.SizeF(1f, 1f);
 		public  NewContact()
 		{
 			//
 			// Windows フォーム デザイナ サポートに必要です。
 			//
 			InitializeComponent();
+			// The designed heights, which inputPanel1_EnabledChanged shrinks by the input panel's.
+			intDlgHeight = tabControl1.Height;
+			intScrollBarHeight = vScrollBarGeneral.Height;
 		}
 
 		#region Windows フォーム デザイナで生成されたコード 

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Data.SqlServerCe;
 using System.Collections; // for ArrayList
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -8,9 +7,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Microsoft.WindowsCE.Forms;
 using WindowsCE.Win32;
-using WindowsCE.Win32.PInvoke;
 using OpenNETCF.Phone;
-using QCWrapper;
 using OpenNETCF.Win32;
 
 namespace SDialer {
@@ -46,7 +43,7 @@ public class PictureButton : Control
    protected bool blBitmapPressed=false;
    protected bool blPartialPressed=false;
    protected Font RTFont = new Font("Tahoma", 7f, FontStyle.Regular);
-   protected SizeF ScaleFactor;
+   protected SizeF ScaleFactor = new SizeF(1f, 1f);
    protected Font smallFont = new Font("Tahoma", 6f, FontStyle.Regular);
 
    // Vars for transparency

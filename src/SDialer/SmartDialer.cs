@@ -10,6 +10,7 @@ using System.Globalization;
 
 using OpenNETCF.Phone;
 using OpenNETCF.WindowsCE.Forms;
+using ScreenOrientation = OpenNETCF.WindowsCE.Forms.ScreenOrientation;
 using System.Runtime.InteropServices;
 
 using Microsoft.WindowsMobile.PocketOutlook;
@@ -57,7 +58,7 @@ namespace SDialer
 
 
 		public static readonly string strAppPath = 
-			Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);		
+			Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);		
 		public static readonly string strImagesSubFolder = strAppPath + @"\Images";
 		/// <summary>
 		/// Startup shortcut; its presence alone is what LoadOnStartup reports.
@@ -814,7 +815,7 @@ namespace SDialer
 					using (Graphics graph = Graphics.FromImage(bmBkg))
 					{
 						// The file is stretched to fill the whole bitmap.
-						Image Background = new Bitmap(strImageFileName);
+						Image Background = new Bitmap(Path.GetFullPath(strImageFileName));
 						graph.DrawImage(Background, new Rectangle(0, 0, bmBkg.Width, bmBkg.Height), 
 							new Rectangle(0, 0, Background.Width, Background.Height), GraphicsUnit.Pixel);
 						Background.Dispose();
@@ -822,43 +823,43 @@ namespace SDialer
 				}
 
 				strImageFileName = strImagesSubFolder + @"\bmSelected.gif";
-				selectedImage = new Bitmap(strImageFileName);
+				selectedImage = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmWork.gif";
-				bmpWork = new Bitmap(strImageFileName);
+				bmpWork = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmDisplay.gif";
-				bmDisplay = new Bitmap(strImageFileName);
+				bmDisplay = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmBtClr.gif";
-				bmBtClr = new Bitmap(strImageFileName);
+				bmBtClr = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmBtCall.gif";
-				bmBtCall = new Bitmap(strImageFileName);
+				bmBtCall = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmBtCallEnd.gif";
-				bmBtCallEnd = new Bitmap(strImageFileName);
+				bmBtCallEnd = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmBtList.gif";
-				bmBtList = new Bitmap(strImageFileName);
+				bmBtList = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmNumPad.gif";
-				bmBtNumPad = new Bitmap(strImageFileName);
+				bmBtNumPad = new Bitmap(Path.GetFullPath(strImageFileName));
 
 				strImageFileName = strImagesSubFolder + @"\bmBtClose.gif";
-				bmBtClose = new Bitmap(strImageFileName);
+				bmBtClose = new Bitmap(Path.GetFullPath(strImageFileName));
 
 				strImageFileName = strImagesSubFolder + @"\bmArrUpLst.gif";
-				bmArrUpLst = new Bitmap(strImageFileName);
+				bmArrUpLst = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmArrDnLst.gif";
-				bmArrDnLst = new Bitmap(strImageFileName);
+				bmArrDnLst = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmCType.gif";
-				bmCType = new Bitmap(strImageFileName);
+				bmCType = new Bitmap(Path.GetFullPath(strImageFileName));
                 
 				strImageFileName = strImagesSubFolder + @"\bmLongClick.gif";
-				bmLongClick = new Bitmap(strImageFileName);
+				bmLongClick = new Bitmap(Path.GetFullPath(strImageFileName));
 			}
 			catch
 			{
@@ -1815,6 +1816,49 @@ namespace SDialer
 			SetSearchedNumpadText();
 			intActiveContactIndexElement = 0;
 			SetContactLabels(0);
+		}
+
+		/// <summary>
+		/// Shows on each key only its letters that can continue a match, and makes the letters of
+		/// the keyboard in use the ones the key searches with.
+		/// </summary>
+		private void SetSearchedNumpadText()
+		{
+			for (int i=0; i<10; i++)
+			{
+				imgButton[i].TextAB[0] = PossibleNextLetters(strLoadedBTextA[i]);
+				imgButton[i].TextAB[1] = PossibleNextLetters(strLoadedBTextB[i]);
+				if (enKeybInUse == KBDINUSE.KEYB_A)
+				{
+					strBText[i] = imgButton[i].TextAB[0];
+				}
+				else if (enKeybInUse == KBDINUSE.KEYB_B)
+				{
+					strBText[i] = imgButton[i].TextAB[1];
+				}
+				else
+				{
+					strBText[i] = imgButton[i].TextAB[0] + imgButton[i].TextAB[1];
+				}
+				imgButton[i].Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// The letters of strKeyLetters, in their order, that htPossibleNextLetters holds in either
+		/// case.
+		/// </summary>
+		private string PossibleNextLetters(string strKeyLetters)
+		{
+			System.Text.StringBuilder sbLetters = new System.Text.StringBuilder();
+			foreach (char a in strKeyLetters)
+			{
+				if (htPossibleNextLetters.ContainsKey(char.ToLower(a)) || htPossibleNextLetters.ContainsKey(char.ToUpper(a)))
+				{
+					sbLetters.Append(a);
+				}
+			}
+			return sbLetters.ToString();
 		}
 
 		/// <summary>

@@ -19,11 +19,13 @@ namespace WindowsCE.Win32
         /// </summary>
         public const int KEYEVENTF_KEYUP = 0x2;
         public const byte VK_OFF = 0xDF;
+        public const byte VK_TTALK = 0x72;
 
         /// <summary>
         /// A class is marshalled by reference, so CreateProcess can fill it in; the field order
         /// must match the native structure: two handles, then two ids.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         private sealed class ProcessInfo  
         {
             public IntPtr hProcess = IntPtr.Zero;
@@ -283,7 +285,7 @@ namespace WindowsCE.Win32
             return newFocus;
         }
 
-        [DllImport("coredll.dll", SetLastError = true)]
+        [DllImport("coredll.dll", SetLastError = true, CharSet = CharSet.Unicode)]
         public extern static bool SHGetSpecialFolderPath(
         IntPtr hwndOwner,
         char[] lpszPath,
@@ -310,6 +312,14 @@ namespace WindowsCE.Win32
             return path;
         }
 
+
+        /// <summary>
+        /// Flags for SipShowIM; Show brings up the input panel.
+        /// </summary>
+        public enum SipStateFlags
+        {
+            Show = 1
+        }
 
         [DllImport("coredll.dll", SetLastError = true)]
         public extern static bool SipShowIM(int dwFlag);

@@ -64,6 +64,12 @@ public class PictureButton : Control
       }
    }
 
+   public PictureButton()
+   {
+      // The long-press timer drives AutoClick and PBPartialAutoClick.
+      scrollTimer.Tick += new System.EventHandler(scrollTimer_Tick);
+   }
+
    protected override void Dispose(bool disposing)
    {
       base.Dispose(disposing);

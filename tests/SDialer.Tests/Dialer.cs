@@ -43,6 +43,7 @@ namespace SDialer.Tests
             string output = Path.Combine(Folder, "output.txt");
             AppDomain domain = AppDomain.CreateDomain("dialer", null, new AppDomainSetup { ApplicationBase = Folder });
             domain.SetData("output", output);
+            domain.SetData("part", part);
             Console.Out.Flush();
             using (FileStream file = new FileStream(output, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
             {
@@ -50,8 +51,7 @@ namespace SDialer.Tests
                 dup2((int)file.SafeFileHandle.DangerousGetHandle(), 1);
                 try
                 {
-                    domain.DoCallBack(part);
-                    domain.DoCallBack(Stop);
+                    domain.DoCallBack(RunPart);
                 }
                 finally
                 {
@@ -60,6 +60,30 @@ namespace SDialer.Tests
                     close(saved);
                     AppDomain.Unload(domain);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Runs in the new domain. What fails there comes back as a plain exception with the
+        /// failure's text, since assertion failures do not cross domains.
+        /// </summary>
+        private static void RunPart()
+        {
+            try
+            {
+                ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("part"))();
+                Stop();
+            }
+            catch (Exception e)
+            {
+                try
+                {
+                    Stop();
+                }
+                catch
+                {
+                }
+                throw new Exception(e.ToString());
             }
         }
 

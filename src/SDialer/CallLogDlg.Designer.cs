@@ -104,6 +104,18 @@ namespace SDialer
         }
         #endregion
 
+        #region Events
+        /// <summary>
+        /// The phone hands Up and Down to OnKeyDown; WinForms would move the focus between the
+        /// keys with them instead.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if ((keyData == Keys.Up) || (keyData == Keys.Down)) return false;
+            return base.ProcessDialogKey(keyData);
+        }
+        #endregion
+
         #region Other Subroutines
         /// <summary>
         /// Refills the four lists from the log, newest first: slot 3 every call, the others one

@@ -1485,6 +1485,7 @@ namespace SDialer
 				{
 					if ((strBText[i].ToLower().IndexOf(a))!=-1)
 					{
+						intLastPressedListButton = -1;
 						imgDisplay.Clear();
 						imgDisplay.Text += i.ToString();
 						intUnderlineLenght += 1;

@@ -152,6 +152,8 @@ namespace SDialer.Tests
                 Form.BeginInvoke(new MethodInvoker(delegate { Application.Exit(); }));
             if (uiThread != null)
                 uiThread.Join(10000);
+            // A vibration pulse runs on a thread of its own; let it end before the domain goes.
+            WaitFor(() => Count(Output, "Led 1 On") == Count(Output, "Led 1 Off"));
             if (uiError != null)
                 throw new Exception("The program failed", uiError);
         }
@@ -293,6 +295,11 @@ namespace SDialer.Tests
                 using (StreamReader reader = new StreamReader(file))
                     return reader.ReadToEnd();
             }
+        }
+
+        public static int Count(string text, string part)
+        {
+            return (text.Length - text.Replace(part, "").Length) / part.Length;
         }
 
         /// <summary>

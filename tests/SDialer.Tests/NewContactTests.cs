@@ -108,6 +108,7 @@ namespace SDialer.Tests
                     Assert.StartsWith("Ivan", Dialer.Get<string>(card, "msgbox_text"));
                     card.Close();
                 });
+                Dialer.WaitFor(() => Dialer.Ui(() => Form.ActiveForm == Dialer.Form));
                 Dialer.LongPress(Dialer.Get<PictureButtonNumPad[]>(Dialer.Form, "imgButton")[4]);
                 Dialer.Ui(() =>
                 {

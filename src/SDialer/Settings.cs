@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -49,6 +50,51 @@ namespace SDialer
             }
         }
 
+        // What the controls held when the dialog was shown or last confirmed. Cancel and closing
+        // put it back, so changes that were not confirmed do not come back with the next showing.
+        private Hashtable htShown = new Hashtable();
+
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (this.Visible)
+                KeepOrRestore(this, false);
+        }
+
+        private void KeepOrRestore(Control parent, bool restore)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is TextBox)
+                {
+                    if (restore) c.Text = (string)htShown[c];
+                    else htShown[c] = c.Text;
+                }
+                else if (c is CheckBox)
+                {
+                    if (restore) ((CheckBox)c).Checked = (bool)htShown[c];
+                    else htShown[c] = ((CheckBox)c).Checked;
+                }
+                else if (c is RadioButton)
+                {
+                    if (restore) ((RadioButton)c).Checked = (bool)htShown[c];
+                    else htShown[c] = ((RadioButton)c).Checked;
+                }
+                else if (c is NumericUpDown)
+                {
+                    // The text too, as a typed value is taken only when the text is read.
+                    if (restore)
+                    {
+                        ((NumericUpDown)c).Value = (decimal)htShown[c];
+                        c.Text = htShown[c].ToString();
+                    }
+                    else htShown[c] = ((NumericUpDown)c).Value;
+                }
+                else
+                    KeepOrRestore(c, restore);
+            }
+        }
+
         private void checkBox1_CheckStateChanged(object sender, EventArgs e)
         {
             // The pulse length means something only while vibration is on.
@@ -57,6 +103,7 @@ namespace SDialer
 
         private void mnOK_Click(object sender, EventArgs e)
         {
+            KeepOrRestore(this, false);
             this.Hide();
             if (DataChanged != null)
                 DataChanged(this, e);
@@ -64,6 +111,7 @@ namespace SDialer
 
         private void mnCancel_Click(object sender, EventArgs e)
         {
+            KeepOrRestore(this, true);
             this.Hide();
         }
 
@@ -71,6 +119,8 @@ namespace SDialer
         {
             base.OnClosing(e);
             e.Cancel = true;
+            // Only a shown dialog has changes to drop; the program's exit closes it hidden.
+            if (this.Visible) KeepOrRestore(this, true);
             this.Hide();
         }
     }

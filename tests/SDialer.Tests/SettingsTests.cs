@@ -1,0 +1,430 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SDialer.Tests
+{
+    public class SettingsTests
+    {
+        [Fact]
+        public void KeyOnesLongPressChangesTheOrderAndTheKeyboard()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.WriteContacts(
+                    "Anna\t\tSmith\t\t5551\t\t",
+                    "Bob\t\tJones\t\t5552\t\t",
+                    "Zed\t\tAdams\t\t5553\t\t");
+                Dialer.Start();
+                Settings settings = OpenSettings();
+                Dialer.Click(Dialer.Get<RadioButton>(settings, "rbLastFirst"));
+                Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybB"));
+                Confirm(settings);
+                PictureButtonList[] rows = Rows();
+                PictureButtonNumPad[] keys = Keys();
+                Dialer.WaitFor(() => Dialer.Ui(() => Dialer.Get<string>(rows[0], "strName1")) == "Adams");
+                Dialer.Ui(() =>
+                {
+                    Assert.Equal("Zed", Dialer.Get<string>(rows[0], "strName2"));
+                    Assert.Equal("Jones", Dialer.Get<string>(rows[1], "strName1"));
+                });
+                Dialer.Click(keys[7]);
+                Dialer.Click(rows[0]);
+                Dialer.Ui(() =>
+                {
+                    Assert.Equal(new[] { "Smith" }, VisibleNames(rows));
+                    Assert.Equal("M", keys[6].TextAB[1]);
+                    Assert.Equal("Smith, Anna", Dialer.Get<DisplayButton>(Dialer.Form, "imgDisplay").strContactName);
+                });
+                Dictionary<string, object> ini = ReadIni();
+                Assert.Equal(false, ini["FirstLast"]);
+                Assert.Equal((int)KBDINUSE.KEYB_B, ini["Keyboard"]);
+                VibrationOver();
+            });
+        }
+
+        [Fact]
+        public void ConfirmedLettersNamesOrderAndKeyboardComeBackAfterARestart()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t", "Bob\t\tJones\t\t5552\t\t");
+                Dialer.Start();
+                Settings settings = OpenSettings();
+                Dialer.Ui(() =>
+                {
+                    settings.textBoxLang1.Text = "Lat";
+                    settings.textBoxLang2.Text = "Cyr";
+                    settings.textBox5.Text = "JKL";
+                    settings.textBoxAlt10.Text = "+";
+                });
+                Dialer.Click(Dialer.Get<RadioButton>(settings, "rbLastFirst"));
+                Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybAB"));
+                Dialer.Click(settings.checkBox3);
+                Confirm(settings);
+            });
+            Dialer.Run(() =>
+            {
+                Dialer.Start();
+                PictureButtonList[] rows = Rows();
+                Dialer.Ui(() =>
+                {
+                    Assert.Equal(new[] { "Jones", "Smith" }, VisibleNames(rows));
+                    Assert.Equal("J", Keys()[5].TextAB[0]);
+                    Assert.Equal(KBDINUSE.KEYB_AB, SmartDialer.enKeybInUse);
+                    Assert.False(PictureButtonNumPad.blKeybAutoScale);
+                });
+                Settings settings = OpenSettings();
+                Dialer.Ui(() =>
+                {
+                    Assert.Equal(new[] { "Lat", "Cyr", "JKL", "+" }, new[] { settings.textBoxLang1.Text, settings.textBoxLang2.Text, settings.textBox5.Text, settings.textBoxAlt10.Text });
+                    Assert.False(settings.FirstLast);
+                    Assert.Equal(KBDINUSE.KEYB_AB, settings.Keyboard);
+                    Assert.False(settings.checkBox3.Checked);
+                });
+            });
+        }
+
+        [Fact]
+        public void ATruncatedIniKeepsTheFieldsReadAndIsWrittenWhole()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t", "Bob\t\tJones\t\t5552\t\t");
+                using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(Dialer.Folder, "SDialer.ini"))))
+                {
+                    foreach (string s in new[] { "build", "Lat", "Cyr" }.Concat(Enumerable.Repeat("ABC", 20)))
+                        w.Write(s);
+                    w.Write(false);
+                    w.Write(300);
+                    w.Write(false);
+                }
+                Dialer.Start();
+                Dialer.Ui(() => Assert.Equal(new[] { "Jones", "Smith" }, VisibleNames(Rows())));
+                Dictionary<string, object> ini = ReadIni();
+                Assert.Equal(new object[] { "Lat", "ABC", false, 300, false, (int)KBDINUSE.KEYB_A, true },
+                    new[] { ini["Name1"], ini["B9"], ini["Vibrate"], ini["Pulse"], ini["FirstLast"], ini["Keyboard"], ini["SearchAtBeginOfWord"] });
+            });
+        }
+
+        [Fact]
+        public void CancelOrClosingChangesNothingNowOrAtTheNextConfirm()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t");
+                Dialer.Start();
+                Settings settings = OpenSettings();
+                string letters = Dialer.Ui(() => settings.textBox2.Text);
+                Dialer.Click(settings.checkBox4);
+                Dialer.Ui(() =>
+                {
+                    settings.textBox2.Text = "XYZ";
+                    settings.numericUpDown1.Text = "700";
+                });
+                Dialer.Ui(() => Dialer.Call(Dialer.Get<MenuItem>(settings, "mnCancel"), "OnClick", System.EventArgs.Empty));
+                Assert.Same(settings, OpenSettings());
+                Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybB"));
+                Dialer.Ui(() => settings.Close());
+                Assert.Same(settings, OpenSettings());
+                Dialer.Ui(() =>
+                {
+                    Assert.False(settings.checkBox4.Checked);
+                    Assert.Equal(letters, settings.textBox2.Text);
+                    Assert.Equal(150, settings.numericUpDown1.Value);
+                    Assert.Equal(KBDINUSE.KEYB_A, settings.Keyboard);
+                });
+                Confirm(settings);
+                Dialer.Ui(() => Assert.Equal(187, Keys()[1].Left));
+                Dictionary<string, object> ini = ReadIni();
+                Assert.Equal(new object[] { false, letters, (int)KBDINUSE.KEYB_A }, new[] { ini["LeftHand"], ini["A2"], ini["Keyboard"] });
+            });
+        }
+
+        [Fact]
+        public void LeftHandedPutsTheKeypadLeftAndTheCallLogFollows()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.Start();
+                Dialer.LongPress(Dialer.Get<CallButton>(Dialer.Form, "imgButtonCall"));
+                CallLogDlg log = Dialer.Window<CallLogDlg>();
+                Dialer.Ui(() => log.Close());
+                Settings settings = OpenSettings();
+                Dialer.Click(settings.checkBox4);
+                Confirm(settings);
+                Dialer.Ui(() =>
+                {
+                    Assert.Equal(new[] { 0, 53, 53, 0 }, new[] { Keys()[1].Left, Keys()[0].Left, Keys()[9].Left, Dialer.Get<CallButton>(Dialer.Form, "imgButtonCall").Left });
+                    Assert.Equal(106, Rows()[0].Left);
+                    Assert.Equal(0, Dialer.Get<PictureButton>(log, "pictureButtonCall").Left);
+                });
+                Assert.Equal(true, ReadIni()["LeftHand"]);
+            });
+        }
+
+        [Fact]
+        public void VibrationOffSilencesATapAndThePulseLengthHoldsTheVibrator()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t");
+                Dialer.Start();
+                Settings settings = OpenSettings();
+                Dialer.Ui(() => settings.numericUpDown1.Value = 700);
+                Confirm(settings);
+                Dialer.Click(Rows()[0]);
+                Dialer.WaitFor(() => Dialer.Output.Contains("Led 1 On"));
+                Dialer.Pump(350);
+                Assert.DoesNotContain("Led 1 Off", Dialer.Output);
+                Dialer.WaitFor(() => Dialer.Output.Contains("Led 1 Off"));
+                OpenSettings();
+                Dialer.Click(settings.checkBox1);
+                Dialer.Ui(() => Assert.False(settings.numericUpDown1.Enabled));
+                Confirm(settings);
+                Dialer.Click(Rows()[0]);
+                Dialer.Pump(300);
+                Assert.Single(Dialer.Output.Split('\n'), l => l == "Led 1 On");
+                Dictionary<string, object> ini = ReadIni();
+                Assert.Equal(new object[] { false, 700 }, new[] { ini["Vibrate"], ini["Pulse"] });
+                VibrationOver();
+            });
+        }
+
+        [Fact]
+        public void LoadOnStartupWritesAndDeletesTheHiddenStartLink()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.Start();
+                Assert.True(File.Exists(Dialer.StartUpLink));
+                Settings settings = OpenSettings();
+                Dialer.Click(settings.chbLoadOnStartup);
+                Confirm(settings);
+                Assert.False(File.Exists(Dialer.StartUpLink));
+                OpenSettings();
+                Dialer.Click(settings.chbLoadOnStartup);
+                Confirm(settings);
+                string link = File.ReadAllText(Dialer.StartUpLink);
+                string target = link.Substring(link.IndexOf('#') + 1);
+                Assert.Equal(target.Length.ToString(), link.Substring(0, link.IndexOf('#')));
+                Assert.Equal("\"" + Dialer.Folder + "\\sdialer.exe\" \"hide\"", target);
+            });
+        }
+
+        [Fact]
+        public void UseTheGreenKeyStartsTheHelperWithTheMessageWindowsHandle()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.Start();
+                Settings settings = OpenSettings();
+                Dialer.Ui(() => Assert.False(settings.chbUseGreenKey.Checked));
+                Dialer.Click(settings.chbUseGreenKey);
+                Confirm(settings);
+                string line = "CreateProcess " + Dialer.Folder + "\\sdcap.exe " + SmartDialer.msgWindow.Hwnd;
+                Assert.Equal(2, Dialer.Output.Split('\n').Count(l => l == line));
+            });
+        }
+
+        [Fact]
+        public void SkippingContactsWithoutNumbersOrWithOnlyFaxesShowsOnTheNextActivation()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.WriteFile("Contacts.txt", "FirstName\tMobileTelephoneNumber\tBusinessFaxNumber",
+                    "Anna\t5551\t", "Bob\t\t", "Carl\t\t5559");
+                Dialer.Start();
+                PictureButtonList[] rows = Rows();
+                Settings settings = OpenSettings();
+                Dialer.Click(settings.chbSkipEmpty);
+                Confirm(settings);
+                Dialer.WaitFor(() => Dialer.Ui(() => VisibleNames(rows).Length) == 2);
+                Dialer.Ui(() => Assert.Equal(new[] { "Anna", "Carl" }, VisibleNames(rows)));
+                OpenSettings();
+                Dialer.Click(settings.chbSkipFaxes);
+                Confirm(settings);
+                Dialer.WaitFor(() => Dialer.Ui(() => VisibleNames(rows).Length) == 1);
+                Dialer.Ui(() => Assert.Equal(new[] { "Anna" }, VisibleNames(rows)));
+                Dictionary<string, object> ini = ReadIni();
+                Assert.Equal(new object[] { true, true }, new[] { ini["SkipEmpty"], ini["SkipFaxes"] });
+            });
+        }
+
+        [Fact]
+        public void SearchingInsideWordsFindsLettersAfterAWordsBeginning()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t", "Tom\t\tOsmond\t\t5552\t\t");
+                Dialer.Start();
+                Settings settings = OpenSettings();
+                Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybB"));
+                Confirm(settings);
+                Dialer.Click(Keys()[7]);
+                Dialer.Ui(() => Assert.Equal(new[] { "Anna" }, VisibleNames(Rows())));
+                Dialer.Click(Dialer.Get<PictureButton>(Dialer.Form, "imgButtonClear"));
+                OpenSettings();
+                Dialer.Click(settings.chbSearchAtBeginOfWord);
+                Confirm(settings);
+                Dialer.Click(Keys()[7]);
+                Dialer.Ui(() => Assert.Equal(new[] { "Anna", "Tom" }, VisibleNames(Rows())));
+                Assert.Equal(false, ReadIni()["SearchAtBeginOfWord"]);
+            });
+        }
+
+        [Fact]
+        public void SuspendAfterACallAndVibrateOnConnectionFollowTheSettings()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.Start();
+                OutgoingCallWithTalk();
+                Assert.Contains("Led 1 On", Dialer.Output);
+                Assert.DoesNotContain("keybd_event", Dialer.Output);
+                Settings settings = OpenSettings();
+                Dialer.Click(settings.chbSuspendAfterTalk);
+                Dialer.Click(settings.chbInformOnConnection);
+                Confirm(settings);
+                OutgoingCallWithTalk();
+                Assert.Single(Dialer.Output.Split('\n'), l => l == "Led 1 On");
+                Assert.Contains("keybd_event", Dialer.Output);
+                Dictionary<string, object> ini = ReadIni();
+                Assert.Equal(new object[] { true, false }, new[] { ini["SuspendAfterTalk"], ini["InformOnConnection"] });
+                VibrationOver();
+            });
+        }
+
+        [Fact]
+        public void PicturesScrollingAndContactEditingOffAreAppliedAtOnce()
+        {
+            Dialer.Run(() =>
+            {
+                Dialer.Reset();
+                Dialer.WriteFile("Contacts.txt", "FirstName\tMobileTelephoneNumber\tPicture",
+                    "Anna\t5551\t" + Path.Combine(Dialer.Folder, "Images", "bmSelected.gif"));
+                Dialer.Start();
+                DisplayButton display = Dialer.Get<DisplayButton>(Dialer.Form, "imgDisplay");
+                Dialer.Click(Rows()[0]);
+                Dialer.Ui(() => Assert.NotNull(display.bmContactPicture));
+                Settings settings = OpenSettings();
+                Dialer.Click(settings.chbPicture);
+                Dialer.Click(settings.chbScrollLongText);
+                Dialer.Click(settings.chbEnableEdit);
+                Confirm(settings);
+                Dialer.Click(Rows()[0]);
+                Dialer.Pump(500);
+                uint ticks = Dialer.Ui(() => Dialer.Get<uint>(typeof(PictureButtonList), "intTicCount"));
+                Dialer.Pump(700);
+                Dialer.Ui(() =>
+                {
+                    Assert.Null(display.bmContactPicture);
+                    Assert.Equal(ticks, Dialer.Get<uint>(typeof(PictureButtonList), "intTicCount"));
+                    Assert.False(Rows()[0].blAutoClick);
+                });
+                Dictionary<string, object> ini = ReadIni();
+                Assert.Equal(new object[] { false, false, false }, new[] { ini["Picture"], ini["ScrollLongNames"], ini["EnableEdit"] });
+                VibrationOver();
+            });
+        }
+
+        /// <summary>
+        /// An outgoing call that connects and ends, as the phone reports it.
+        /// </summary>
+        private static void OutgoingCallWithTalk()
+        {
+            Dialer.PhoneState(1, 0x00020000);
+            Dialer.Send(1026);
+            Dialer.PhoneState(1, 0x20020000);
+            Dialer.Send(1027);
+            Dialer.PhoneState(0, 0);
+            Dialer.Send(1025);
+            Dialer.Pump(300);
+        }
+
+        /// <summary>
+        /// Waits until every pulse the vibrator began has ended: a domain does not unload while
+        /// the vibrator's thread sleeps.
+        /// </summary>
+        private static void VibrationOver()
+        {
+            Dialer.WaitFor(() => Dialer.Output.Split('\n').Count(l => l == "Led 1 On") == Dialer.Output.Split('\n').Count(l => l == "Led 1 Off"));
+            Dialer.Pump(50);
+        }
+
+        private static PictureButtonList[] Rows()
+        {
+            return Dialer.Get<PictureButtonList[]>(Dialer.Form, "imgButtonList");
+        }
+
+        private static PictureButtonNumPad[] Keys()
+        {
+            return Dialer.Get<PictureButtonNumPad[]>(Dialer.Form, "imgButton");
+        }
+
+        private static string[] VisibleNames(PictureButtonList[] rows)
+        {
+            return rows.Where(r => r.Visible).Select(r => Dialer.Get<string>(r, "strName1")).ToArray();
+        }
+
+        /// <summary>
+        /// Opens the settings as the user does, with a long press on key 1, once the main screen
+        /// is back in front.
+        /// </summary>
+        private static Settings OpenSettings()
+        {
+            Dialer.WaitFor(() => Dialer.Ui(() => Form.ActiveForm == Dialer.Form));
+            Dialer.LongPress(Keys()[1]);
+            return Dialer.Window<Settings>();
+        }
+
+        /// <summary>
+        /// Chooses the dialog's OK menu item.
+        /// </summary>
+        private static void Confirm(Settings settings)
+        {
+            Dialer.Ui(() => Dialer.Call(Dialer.Get<MenuItem>(settings, "mnOK"), "OnClick", System.EventArgs.Empty));
+        }
+
+        /// <summary>
+        /// SDialer.ini read field by field in SaveSettings' order; the file must end there.
+        /// </summary>
+        private static Dictionary<string, object> ReadIni()
+        {
+            Dictionary<string, object> ini = new Dictionary<string, object>();
+            using (BinaryReader r = new BinaryReader(File.OpenRead(Path.Combine(Dialer.Folder, "SDialer.ini"))))
+            {
+                r.ReadString();
+                ini["Name1"] = r.ReadString();
+                ini["Name2"] = r.ReadString();
+                for (int i = 0; i < 10; i++)
+                {
+                    ini["A" + i] = r.ReadString();
+                    ini["B" + i] = r.ReadString();
+                }
+                ini["Vibrate"] = r.ReadBoolean();
+                ini["Pulse"] = r.ReadInt32();
+                ini["FirstLast"] = r.ReadBoolean();
+                ini["Keyboard"] = r.ReadInt32();
+                foreach (string name in new[] { "AutoScale", "LeftHand", "EnableEdit", "GreenKey", "Picture", "ScrollLongNames",
+                    "SuspendAfterTalk", "SkipEmpty", "SkipFaxes", "SearchAtBeginOfWord", "InformOnConnection" })
+                    ini[name] = r.ReadBoolean();
+                Assert.Equal(r.BaseStream.Length, r.BaseStream.Position);
+            }
+            return ini;
+        }
+    }
+}

@@ -444,7 +444,7 @@ namespace SDialer
             // 
             this.checkBox1.Location = new System.Drawing.Point(4, 4);
             this.checkBox1.Size = new System.Drawing.Size(224, 22);
-            this.checkBox1.Text = "Vibrate on long press";
+            this.checkBox1.Text = "Vibration";
             this.checkBox1.CheckStateChanged += new System.EventHandler(this.checkBox1_CheckStateChanged);
             // 
             // lbPulse

@@ -153,7 +153,9 @@ namespace SDialer.Tests
             if (uiThread != null)
                 uiThread.Join(10000);
             // A vibration pulse runs on a thread of its own; let it end before the domain goes.
-            WaitFor(() => Count(Output, "Led 1 On") == Count(Output, "Led 1 Off"));
+            WaitFor(() => Count(Output, "Led 1 On") == Count(Output, "Led 1 Off")
+                && !Get<bool>(typeof(Vibration.Vibration), "blCurrentlyVibrating"));
+            Thread.Sleep(20);
             if (uiError != null)
                 throw new Exception("The program failed", uiError);
         }

@@ -34,7 +34,7 @@ namespace SDialer
                 "the contacts with a first, last or company name that has a word starting with " +
                 "J, K or L followed by M, N or O. The keys then show only the letters that can " +
                 "still follow. The clear key takes back the last key; on an empty display it " +
-                "closes the dialer.\r\n\r\n" +
+                "hides the dialer.\r\n\r\n" +
                 "Tap a contact to show its name and first number; tap it again, or tap the " +
                 "display, for its next number. The call key calls the number on the display: " +
                 "the contact's, the typed digits, or the last call.\r\n\r\n" +

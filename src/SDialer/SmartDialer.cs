@@ -665,7 +665,7 @@ namespace SDialer
 					try
 					{
 						reader = new BinaryReader(File.Open(strControlFile, FileMode.Open));
-						if (reader.PeekChar() != -1) dtRegDate = new DateTime(reader.ReadInt64());
+						if (reader.BaseStream.Length > 0) dtRegDate = new DateTime(reader.ReadInt64());
 					}
 					catch(EndOfStreamException exc)
 					{

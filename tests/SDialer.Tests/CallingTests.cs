@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,29 +8,18 @@ namespace SDialer.Tests
     public class CallingTests
     {
         /// <summary>
-        /// A tap or long press on a row starts the vibrator's thread; it must end before the run's
-        /// domain is unloaded, or the abort it gets there opens the vibrator's error message box,
-        /// which holds up the unloading.
-        /// </summary>
-        private static void LetVibrationEnd()
-        {
-            Dialer.Pump(200);
-            Dialer.WaitFor(() => Regex.Matches(Dialer.Output, "Led 1 On").Count == Regex.Matches(Dialer.Output, "Led 1 Off").Count);
-        }
-
-        /// <summary>
-        /// Dialer.Click and Dialer.LongPress, then LetVibrationEnd.
+        /// Dialer.Click and Dialer.LongPress, then Dialer.VibrationOver.
         /// </summary>
         private static void Tap(Control control, int x = 20, int y = 20)
         {
             Dialer.Click(control, x, y);
-            LetVibrationEnd();
+            Dialer.VibrationOver();
         }
 
         private static void Hold(Control control, int x, int y, int ms)
         {
             Dialer.LongPress(control, x, y, ms);
-            LetVibrationEnd();
+            Dialer.VibrationOver();
         }
 
         /// <summary>
@@ -45,7 +33,7 @@ namespace SDialer.Tests
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != Dialer.Form).ToArray())
                     form.Close();
             });
-            LetVibrationEnd();
+            Dialer.VibrationOver();
         }
 
         [Fact]

@@ -153,9 +153,7 @@ namespace SDialer.Tests
             if (uiThread != null)
                 uiThread.Join(10000);
             // A vibration pulse runs on a thread of its own; let it end before the domain goes.
-            WaitFor(() => Count(Output, "Led 1 On") == Count(Output, "Led 1 Off")
-                && !Get<bool>(typeof(Vibration.Vibration), "blCurrentlyVibrating"));
-            Thread.Sleep(20);
+            VibrationOver();
             if (uiError != null)
                 throw new Exception("The program failed", uiError);
         }
@@ -297,6 +295,36 @@ namespace SDialer.Tests
                 using (StreamReader reader = new StreamReader(file))
                     return reader.ReadToEnd();
             }
+        }
+
+        /// <summary>
+        /// Waits until every vibration pulse begun has ended (a tap's pulse takes 150 ms).
+        /// </summary>
+        public static void VibrationOver()
+        {
+            Thread.Sleep(50);
+            WaitFor(() => Count(Output, "Led 1 On") == Count(Output, "Led 1 Off")
+                && !Get<bool>(typeof(Vibration.Vibration), "blCurrentlyVibrating"));
+            Thread.Sleep(20);
+        }
+
+        /// <summary>
+        /// Opens the settings as the user does, with a long press on key 1, once the main screen
+        /// is in front.
+        /// </summary>
+        public static Settings OpenSettings()
+        {
+            WaitFor(() => Ui(() => System.Windows.Forms.Form.ActiveForm == Form));
+            LongPress(Get<PictureButtonNumPad[]>(Form, "imgButton")[1]);
+            return Window<Settings>();
+        }
+
+        /// <summary>
+        /// Chooses the settings' OK menu item.
+        /// </summary>
+        public static void Confirm(Settings settings)
+        {
+            Ui(() => Call(Get<MenuItem>(settings, "mnOK"), "OnClick", EventArgs.Empty));
         }
 
         public static int Count(string text, string part)

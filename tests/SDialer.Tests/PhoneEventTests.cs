@@ -209,9 +209,9 @@ namespace SDialer.Tests
             {
                 Dialer.Reset();
                 Dialer.Start();
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Click(settings.checkBox1);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.PhoneState(1, OutgoingBit);
                 Dialer.Send(Active);
                 Dialer.PhoneState(1, TalkingBit | OutgoingBit);
@@ -232,9 +232,9 @@ namespace SDialer.Tests
             {
                 Dialer.Reset();
                 Dialer.Start();
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Click(settings.chbSuspendAfterTalk);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.PhoneState(1, 0);
                 Dialer.Send(Active);
                 Dialer.PhoneState(0, 0);
@@ -266,16 +266,5 @@ namespace SDialer.Tests
             return Dialer.Ui(() => rows.Where(r => r.Visible).Select(r => Dialer.Get<string>(r, "strName1")).ToArray());
         }
 
-        private static Settings OpenSettings()
-        {
-            Dialer.WaitFor(() => Dialer.Ui(() => Form.ActiveForm == Dialer.Form));
-            Dialer.LongPress(Dialer.Get<PictureButtonNumPad[]>(Dialer.Form, "imgButton")[1]);
-            return Dialer.Window<Settings>();
-        }
-
-        private static void Confirm(Settings settings)
-        {
-            Dialer.Ui(() => Dialer.Call(Dialer.Get<MenuItem>(settings, "mnOK"), "OnClick", System.EventArgs.Empty));
-        }
     }
 }

@@ -43,16 +43,6 @@ namespace SDialer.Tests
             return Dialer.Ui(() => Dialer.Get<PictureButtonNumPad[]>(Dialer.Form, "imgButton").Select(b => b.TextAB[1]).ToArray());
         }
 
-        /// <summary>
-        /// Waits until the vibrator's pulse, which runs on a thread of its own, is over, so the run
-        /// does not end in the middle of it.
-        /// </summary>
-        private static void VibrationDone()
-        {
-            System.Threading.Thread.Sleep(50);
-            Dialer.WaitFor(() => Dialer.Output.Split('\n').Count(l => l == "Led 1 On") == Dialer.Output.Split('\n').Count(l => l == "Led 1 Off"));
-        }
-
         [Fact]
         public void KeysNarrowTheListAndUnderlineTheMatch()
         {
@@ -105,12 +95,12 @@ namespace SDialer.Tests
                 PictureButtonList row = Dialer.Get<PictureButtonList[]>(Dialer.Form, "imgButtonList")[1];
                 DisplayButton display = Dialer.Get<DisplayButton>(Dialer.Form, "imgDisplay");
                 Dialer.Click(row);
-                VibrationDone();
+                Dialer.VibrationOver();
                 Dialer.Ui(() => Dialer.Call(Dialer.Form, "OnKeyPress", new KeyPressEventArgs('s')));
                 Assert.False(Dialer.Ui(() => row.blSelected));
                 // Mark Simmons is now the second row; a tap shows him.
                 Dialer.Click(row);
-                VibrationDone();
+                Dialer.VibrationOver();
                 Assert.Equal("Mark, Simmons", Dialer.Ui(() => display.strContactName));
             });
         }
@@ -145,7 +135,7 @@ namespace SDialer.Tests
                 Assert.Same(SmartDialer.bmBtClr, Dialer.Ui(() => clear.bmImage));
                 Dialer.Click(Dialer.Get<PictureButtonList[]>(Dialer.Form, "imgButtonList")[0]);
                 Assert.True(Dialer.Ui(() => display.ContactFound));
-                VibrationDone();
+                Dialer.VibrationOver();
                 Dialer.Click(clear);
                 Dialer.Ui(() =>
                 {

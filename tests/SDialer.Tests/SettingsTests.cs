@@ -19,10 +19,10 @@ namespace SDialer.Tests
                     "Bob\t\tJones\t\t5552\t\t",
                     "Zed\t\tAdams\t\t5553\t\t");
                 Dialer.Start();
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Click(Dialer.Get<RadioButton>(settings, "rbLastFirst"));
                 Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybB"));
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 PictureButtonList[] rows = Rows();
                 PictureButtonNumPad[] keys = Keys();
                 Dialer.WaitFor(() => Dialer.Ui(() => Dialer.Get<string>(rows[0], "strName1")) == "Adams");
@@ -42,7 +42,7 @@ namespace SDialer.Tests
                 Dictionary<string, object> ini = ReadIni();
                 Assert.Equal(false, ini["FirstLast"]);
                 Assert.Equal((int)KBDINUSE.KEYB_B, ini["Keyboard"]);
-                VibrationOver();
+                Dialer.VibrationOver();
             });
         }
 
@@ -54,7 +54,7 @@ namespace SDialer.Tests
                 Dialer.Reset();
                 Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t", "Bob\t\tJones\t\t5552\t\t");
                 Dialer.Start();
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Ui(() =>
                 {
                     settings.textBoxLang1.Text = "Lat";
@@ -65,7 +65,7 @@ namespace SDialer.Tests
                 Dialer.Click(Dialer.Get<RadioButton>(settings, "rbLastFirst"));
                 Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybAB"));
                 Dialer.Click(settings.checkBox3);
-                Confirm(settings);
+                Dialer.Confirm(settings);
             });
             Dialer.Run(() =>
             {
@@ -78,7 +78,7 @@ namespace SDialer.Tests
                     Assert.Equal(KBDINUSE.KEYB_AB, SmartDialer.enKeybInUse);
                     Assert.False(PictureButtonNumPad.blKeybAutoScale);
                 });
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Ui(() =>
                 {
                     Assert.Equal(new[] { "Lat", "Cyr", "JKL", "+" }, new[] { settings.textBoxLang1.Text, settings.textBoxLang2.Text, settings.textBox5.Text, settings.textBoxAlt10.Text });
@@ -120,7 +120,7 @@ namespace SDialer.Tests
                 Dialer.Reset();
                 Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t");
                 Dialer.Start();
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 string letters = Dialer.Ui(() => settings.textBox2.Text);
                 Dialer.Click(settings.checkBox4);
                 Dialer.Ui(() =>
@@ -129,10 +129,10 @@ namespace SDialer.Tests
                     settings.numericUpDown1.Text = "700";
                 });
                 Dialer.Ui(() => Dialer.Call(Dialer.Get<MenuItem>(settings, "mnCancel"), "OnClick", System.EventArgs.Empty));
-                Assert.Same(settings, OpenSettings());
+                Assert.Same(settings, Dialer.OpenSettings());
                 Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybB"));
                 Dialer.Ui(() => settings.Close());
-                Assert.Same(settings, OpenSettings());
+                Assert.Same(settings, Dialer.OpenSettings());
                 Dialer.Ui(() =>
                 {
                     Assert.False(settings.checkBox4.Checked);
@@ -140,7 +140,7 @@ namespace SDialer.Tests
                     Assert.Equal(150, settings.numericUpDown1.Value);
                     Assert.Equal(KBDINUSE.KEYB_A, settings.Keyboard);
                 });
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.Ui(() => Assert.Equal(187, Keys()[1].Left));
                 Dictionary<string, object> ini = ReadIni();
                 Assert.Equal(new object[] { false, letters, (int)KBDINUSE.KEYB_A }, new[] { ini["LeftHand"], ini["A2"], ini["Keyboard"] });
@@ -157,9 +157,9 @@ namespace SDialer.Tests
                 Dialer.LongPress(Dialer.Get<CallButton>(Dialer.Form, "imgButtonCall"));
                 CallLogDlg log = Dialer.Window<CallLogDlg>();
                 Dialer.Ui(() => log.Close());
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Click(settings.checkBox4);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.Ui(() =>
                 {
                     Assert.Equal(new[] { 0, 53, 53, 0 }, new[] { Keys()[1].Left, Keys()[0].Left, Keys()[9].Left, Dialer.Get<CallButton>(Dialer.Form, "imgButtonCall").Left });
@@ -178,24 +178,24 @@ namespace SDialer.Tests
                 Dialer.Reset();
                 Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t");
                 Dialer.Start();
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Ui(() => settings.numericUpDown1.Value = 700);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.Click(Rows()[0]);
                 Dialer.WaitFor(() => Dialer.Output.Contains("Led 1 On"));
                 Dialer.Pump(350);
                 Assert.DoesNotContain("Led 1 Off", Dialer.Output);
                 Dialer.WaitFor(() => Dialer.Output.Contains("Led 1 Off"));
-                OpenSettings();
+                Dialer.OpenSettings();
                 Dialer.Click(settings.checkBox1);
                 Dialer.Ui(() => Assert.False(settings.numericUpDown1.Enabled));
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.Click(Rows()[0]);
                 Dialer.Pump(300);
                 Assert.Single(Dialer.Output.Split('\n'), l => l == "Led 1 On");
                 Dictionary<string, object> ini = ReadIni();
                 Assert.Equal(new object[] { false, 700 }, new[] { ini["Vibrate"], ini["Pulse"] });
-                VibrationOver();
+                Dialer.VibrationOver();
             });
         }
 
@@ -207,13 +207,13 @@ namespace SDialer.Tests
                 Dialer.Reset();
                 Dialer.Start();
                 Assert.True(File.Exists(Dialer.StartUpLink));
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Click(settings.chbLoadOnStartup);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Assert.False(File.Exists(Dialer.StartUpLink));
-                OpenSettings();
+                Dialer.OpenSettings();
                 Dialer.Click(settings.chbLoadOnStartup);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 string link = File.ReadAllText(Dialer.StartUpLink);
                 string target = link.Substring(link.IndexOf('#') + 1);
                 Assert.Equal(target.Length.ToString(), link.Substring(0, link.IndexOf('#')));
@@ -228,10 +228,10 @@ namespace SDialer.Tests
             {
                 Dialer.Reset();
                 Dialer.Start();
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Ui(() => Assert.False(settings.chbUseGreenKey.Checked));
                 Dialer.Click(settings.chbUseGreenKey);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 string line = "CreateProcess " + Dialer.Folder + "\\sdcap.exe " + SmartDialer.msgWindow.Hwnd;
                 Assert.Equal(2, Dialer.Output.Split('\n').Count(l => l == line));
             });
@@ -247,14 +247,14 @@ namespace SDialer.Tests
                     "Anna\t5551\t", "Bob\t\t", "Carl\t\t5559");
                 Dialer.Start();
                 PictureButtonList[] rows = Rows();
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Click(settings.chbSkipEmpty);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.WaitFor(() => Dialer.Ui(() => VisibleNames(rows).Length) == 2);
                 Dialer.Ui(() => Assert.Equal(new[] { "Anna", "Carl" }, VisibleNames(rows)));
-                OpenSettings();
+                Dialer.OpenSettings();
                 Dialer.Click(settings.chbSkipFaxes);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.WaitFor(() => Dialer.Ui(() => VisibleNames(rows).Length) == 1);
                 Dialer.Ui(() => Assert.Equal(new[] { "Anna" }, VisibleNames(rows)));
                 Dictionary<string, object> ini = ReadIni();
@@ -270,15 +270,15 @@ namespace SDialer.Tests
                 Dialer.Reset();
                 Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t", "Tom\t\tOsmond\t\t5552\t\t");
                 Dialer.Start();
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybB"));
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.Click(Keys()[7]);
                 Dialer.Ui(() => Assert.Equal(new[] { "Anna" }, VisibleNames(Rows())));
                 Dialer.Click(Dialer.Get<PictureButton>(Dialer.Form, "imgButtonClear"));
-                OpenSettings();
+                Dialer.OpenSettings();
                 Dialer.Click(settings.chbSearchAtBeginOfWord);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.Click(Keys()[7]);
                 Dialer.Ui(() => Assert.Equal(new[] { "Anna", "Tom" }, VisibleNames(Rows())));
                 Assert.Equal(false, ReadIni()["SearchAtBeginOfWord"]);
@@ -295,16 +295,16 @@ namespace SDialer.Tests
                 OutgoingCallWithTalk();
                 Assert.Contains("Led 1 On", Dialer.Output);
                 Assert.DoesNotContain("keybd_event", Dialer.Output);
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Click(settings.chbSuspendAfterTalk);
                 Dialer.Click(settings.chbInformOnConnection);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 OutgoingCallWithTalk();
                 Assert.Single(Dialer.Output.Split('\n'), l => l == "Led 1 On");
                 Assert.Contains("keybd_event", Dialer.Output);
                 Dictionary<string, object> ini = ReadIni();
                 Assert.Equal(new object[] { true, false }, new[] { ini["SuspendAfterTalk"], ini["InformOnConnection"] });
-                VibrationOver();
+                Dialer.VibrationOver();
             });
         }
 
@@ -320,11 +320,11 @@ namespace SDialer.Tests
                 DisplayButton display = Dialer.Get<DisplayButton>(Dialer.Form, "imgDisplay");
                 Dialer.Click(Rows()[0]);
                 Dialer.Ui(() => Assert.NotNull(display.bmContactPicture));
-                Settings settings = OpenSettings();
+                Settings settings = Dialer.OpenSettings();
                 Dialer.Click(settings.chbPicture);
                 Dialer.Click(settings.chbScrollLongText);
                 Dialer.Click(settings.chbEnableEdit);
-                Confirm(settings);
+                Dialer.Confirm(settings);
                 Dialer.Click(Rows()[0]);
                 Dialer.Pump(500);
                 uint ticks = Dialer.Ui(() => Dialer.Get<uint>(typeof(PictureButtonList), "intTicCount"));
@@ -337,7 +337,7 @@ namespace SDialer.Tests
                 });
                 Dictionary<string, object> ini = ReadIni();
                 Assert.Equal(new object[] { false, false, false }, new[] { ini["Picture"], ini["ScrollLongNames"], ini["EnableEdit"] });
-                VibrationOver();
+                Dialer.VibrationOver();
             });
         }
 
@@ -355,16 +355,6 @@ namespace SDialer.Tests
             Dialer.Pump(300);
         }
 
-        /// <summary>
-        /// Waits until every pulse the vibrator began has ended: a domain does not unload while
-        /// the vibrator's thread sleeps.
-        /// </summary>
-        private static void VibrationOver()
-        {
-            Dialer.WaitFor(() => Dialer.Output.Split('\n').Count(l => l == "Led 1 On") == Dialer.Output.Split('\n').Count(l => l == "Led 1 Off"));
-            Dialer.Pump(50);
-        }
-
         private static PictureButtonList[] Rows()
         {
             return Dialer.Get<PictureButtonList[]>(Dialer.Form, "imgButtonList");
@@ -378,25 +368,6 @@ namespace SDialer.Tests
         private static string[] VisibleNames(PictureButtonList[] rows)
         {
             return rows.Where(r => r.Visible).Select(r => Dialer.Get<string>(r, "strName1")).ToArray();
-        }
-
-        /// <summary>
-        /// Opens the settings as the user does, with a long press on key 1, once the main screen
-        /// is back in front.
-        /// </summary>
-        private static Settings OpenSettings()
-        {
-            Dialer.WaitFor(() => Dialer.Ui(() => Form.ActiveForm == Dialer.Form));
-            Dialer.LongPress(Keys()[1]);
-            return Dialer.Window<Settings>();
-        }
-
-        /// <summary>
-        /// Chooses the dialog's OK menu item.
-        /// </summary>
-        private static void Confirm(Settings settings)
-        {
-            Dialer.Ui(() => Dialer.Call(Dialer.Get<MenuItem>(settings, "mnOK"), "OnClick", System.EventArgs.Empty));
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace SDialer.Tests
                 Dialer.Click(Dialer.Get<CallButton>(Dialer.Form, "imgButtonCall"));
                 Assert.Contains("MakeCall 5551", Dialer.Output);
                 Assert.Empty(Dialer.Ui(() => Application.OpenForms.OfType<RegistrationForm>().ToArray()));
-                Buzzed();
+                Dialer.VibrationOver();
             });
         }
 
@@ -100,7 +100,7 @@ namespace SDialer.Tests
                 Dialer.WaitFor(() => Dialer.Ui(() => Form.ActiveForm == form));
                 Form other = Dialer.Ui(() => { Form f = new Form(); f.Show(); return f; });
                 Dialer.WaitFor(() => Dialer.Ui(() => { other.Activate(); return form.IsDisposed; }));
-                Buzzed();
+                Dialer.VibrationOver();
             });
         }
 
@@ -135,7 +135,7 @@ namespace SDialer.Tests
                 Assert.False(SmartDialer.Registered);
                 Dialer.Ui(() => form.Close());
                 Dialer.WaitFor(() => Dialer.Ui(() => form.IsDisposed));
-                Buzzed();
+                Dialer.VibrationOver();
             });
         }
 
@@ -215,14 +215,6 @@ namespace SDialer.Tests
         {
             using (BinaryReader reader = new BinaryReader(File.OpenRead(Dialer.ControlFile)))
                 return reader.ReadInt64();
-        }
-
-        /// <summary>
-        /// Waits out the vibration pulse of a tap, whose thread must not outlive the run.
-        /// </summary>
-        private static void Buzzed()
-        {
-            Dialer.WaitFor(() => Dialer.Output.Split('\n').Count(l => l == "Led 1 On") == Dialer.Output.Split('\n').Count(l => l == "Led 1 Off"));
         }
 
         private static void WriteOwner(string name)

@@ -327,6 +327,15 @@ namespace SDialer.Tests
             Ui(() => Call(Get<MenuItem>(settings, "mnOK"), "OnClick", EventArgs.Empty));
         }
 
+        /// <summary>
+        /// The first names shown in the main screen's visible contact rows.
+        /// </summary>
+        public static string[] VisibleNames()
+        {
+            PictureButtonList[] rows = Get<PictureButtonList[]>(Form, "imgButtonList");
+            return Ui(() => rows.Where(r => r.Visible).Select(r => Get<string>(r, "strName1")).ToArray());
+        }
+
         public static int Count(string text, string part)
         {
             return (text.Length - text.Replace(part, "").Length) / part.Length;

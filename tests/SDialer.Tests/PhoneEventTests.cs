@@ -95,10 +95,10 @@ namespace SDialer.Tests
                 Dialer.Start();
                 DisplayButton display = Dialer.Get<DisplayButton>(Dialer.Form, "imgDisplay");
                 Dialer.Click(Dialer.Get<PictureButtonNumPad[]>(Dialer.Form, "imgButton")[6]);
-                Assert.Equal(new[] { "Carl" }, Names());
+                Assert.Equal(new[] { "Carl" }, Dialer.VisibleNames());
                 AddContact("Anna", "5551");
                 Dialer.Send(33024);
-                Assert.Equal(new[] { "Bob", "Carl", "Anna" }, Names());
+                Assert.Equal(new[] { "Bob", "Carl", "Anna" }, Dialer.VisibleNames());
                 Assert.Equal("", Dialer.Ui(() => display.Text));
             });
         }
@@ -191,7 +191,7 @@ namespace SDialer.Tests
                 {
                     AddContact("Bob" + code, "5552");
                     Dialer.Send(code);
-                    Assert.Equal(new[] { "Anna" }, Names());
+                    Assert.Equal(new[] { "Anna" }, Dialer.VisibleNames());
                 }
                 foreach (int code in new[] { 33025, 33026, 33029, 33030, 33031 })
                 {
@@ -259,12 +259,5 @@ namespace SDialer.Tests
                 contact.Update();
             });
         }
-
-        private static string[] Names()
-        {
-            PictureButtonList[] rows = Dialer.Get<PictureButtonList[]>(Dialer.Form, "imgButtonList");
-            return Dialer.Ui(() => rows.Where(r => r.Visible).Select(r => Dialer.Get<string>(r, "strName1")).ToArray());
-        }
-
     }
 }

@@ -35,7 +35,7 @@ namespace SDialer.Tests
                 Dialer.Click(rows[0]);
                 Dialer.Ui(() =>
                 {
-                    Assert.Equal(new[] { "Smith" }, VisibleNames(rows));
+                    Assert.Equal(new[] { "Smith" }, Dialer.VisibleNames());
                     Assert.Equal("M", keys[6].TextAB[1]);
                     Assert.Equal("Smith, Anna", Dialer.Get<DisplayButton>(Dialer.Form, "imgDisplay").strContactName);
                 });
@@ -70,10 +70,9 @@ namespace SDialer.Tests
             Dialer.Run(() =>
             {
                 Dialer.Start();
-                PictureButtonList[] rows = Rows();
                 Dialer.Ui(() =>
                 {
-                    Assert.Equal(new[] { "Jones", "Smith" }, VisibleNames(rows));
+                    Assert.Equal(new[] { "Jones", "Smith" }, Dialer.VisibleNames());
                     Assert.Equal("J", Keys()[5].TextAB[0]);
                     Assert.Equal(KBDINUSE.KEYB_AB, SmartDialer.enKeybInUse);
                     Assert.False(PictureButtonNumPad.blKeybAutoScale);
@@ -105,7 +104,7 @@ namespace SDialer.Tests
                     w.Write(false);
                 }
                 Dialer.Start();
-                Dialer.Ui(() => Assert.Equal(new[] { "Jones", "Smith" }, VisibleNames(Rows())));
+                Dialer.Ui(() => Assert.Equal(new[] { "Jones", "Smith" }, Dialer.VisibleNames()));
                 Dictionary<string, object> ini = ReadIni();
                 Assert.Equal(new object[] { "Lat", "ABC", false, 300, false, (int)KBDINUSE.KEYB_A, true },
                     new[] { ini["Name1"], ini["B9"], ini["Vibrate"], ini["Pulse"], ini["FirstLast"], ini["Keyboard"], ini["SearchAtBeginOfWord"] });
@@ -246,17 +245,16 @@ namespace SDialer.Tests
                 Dialer.WriteFile("Contacts.txt", "FirstName\tMobileTelephoneNumber\tBusinessFaxNumber",
                     "Anna\t5551\t", "Bob\t\t", "Carl\t\t5559");
                 Dialer.Start();
-                PictureButtonList[] rows = Rows();
                 Settings settings = Dialer.OpenSettings();
                 Dialer.Click(settings.chbSkipEmpty);
                 Dialer.Confirm(settings);
-                Dialer.WaitFor(() => Dialer.Ui(() => VisibleNames(rows).Length) == 2);
-                Dialer.Ui(() => Assert.Equal(new[] { "Anna", "Carl" }, VisibleNames(rows)));
+                Dialer.WaitFor(() => Dialer.VisibleNames().Length == 2);
+                Dialer.Ui(() => Assert.Equal(new[] { "Anna", "Carl" }, Dialer.VisibleNames()));
                 Dialer.OpenSettings();
                 Dialer.Click(settings.chbSkipFaxes);
                 Dialer.Confirm(settings);
-                Dialer.WaitFor(() => Dialer.Ui(() => VisibleNames(rows).Length) == 1);
-                Dialer.Ui(() => Assert.Equal(new[] { "Anna" }, VisibleNames(rows)));
+                Dialer.WaitFor(() => Dialer.VisibleNames().Length == 1);
+                Dialer.Ui(() => Assert.Equal(new[] { "Anna" }, Dialer.VisibleNames()));
                 Dictionary<string, object> ini = ReadIni();
                 Assert.Equal(new object[] { true, true }, new[] { ini["SkipEmpty"], ini["SkipFaxes"] });
             });
@@ -274,13 +272,13 @@ namespace SDialer.Tests
                 Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybB"));
                 Dialer.Confirm(settings);
                 Dialer.Click(Keys()[7]);
-                Dialer.Ui(() => Assert.Equal(new[] { "Anna" }, VisibleNames(Rows())));
+                Dialer.Ui(() => Assert.Equal(new[] { "Anna" }, Dialer.VisibleNames()));
                 Dialer.Click(Dialer.Get<PictureButton>(Dialer.Form, "imgButtonClear"));
                 Dialer.OpenSettings();
                 Dialer.Click(settings.chbSearchAtBeginOfWord);
                 Dialer.Confirm(settings);
                 Dialer.Click(Keys()[7]);
-                Dialer.Ui(() => Assert.Equal(new[] { "Anna", "Tom" }, VisibleNames(Rows())));
+                Dialer.Ui(() => Assert.Equal(new[] { "Anna", "Tom" }, Dialer.VisibleNames()));
                 Assert.Equal(false, ReadIni()["SearchAtBeginOfWord"]);
             });
         }
@@ -363,11 +361,6 @@ namespace SDialer.Tests
         private static PictureButtonNumPad[] Keys()
         {
             return Dialer.Get<PictureButtonNumPad[]>(Dialer.Form, "imgButton");
-        }
-
-        private static string[] VisibleNames(PictureButtonList[] rows)
-        {
-            return rows.Where(r => r.Visible).Select(r => Dialer.Get<string>(r, "strName1")).ToArray();
         }
 
         /// <summary>

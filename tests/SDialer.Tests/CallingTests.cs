@@ -16,9 +16,9 @@ namespace SDialer.Tests
             Dialer.VibrationOver();
         }
 
-        private static void Hold(Control control, int x, int y, int ms)
+        private static void Hold(Control control, int x, int y, int ms, System.Func<bool> until)
         {
-            Dialer.LongPress(control, x, y, ms);
+            Dialer.LongPress(control, x, y, ms, until);
             Dialer.VibrationOver();
         }
 
@@ -115,14 +115,14 @@ namespace SDialer.Tests
                 Dialer.WriteContacts("A\t\t\t\t1\t\t", "B\t\t\t\t2\t\t", "C\t\t\t\t3\t\t", "D\t\t\t\t4\t\t", "E\t\t\t\t5\t\t", "F\t\t\t\t6\t\t", "G\t\t\t\t7\t\t");
                 Dialer.Start();
                 PictureButtonList[] rows = Dialer.Get<PictureButtonList[]>(Dialer.Form, "imgButtonList");
-                Hold(rows[3], 120, 20, 1500);
+                Hold(rows[3], 120, 20, 1500, () => rows[3].blLockPartial);
                 Dialer.Ui(() =>
                 {
                     Assert.Equal(3, Dialer.Get<int>(Dialer.Form, "intActiveContactIndexElement"));
                     Assert.Equal("G", Dialer.Get<string>(rows[3], "strName1"));
                     Assert.True(rows[3].blLockPartial);
                 });
-                Hold(rows[0], 120, 20, 1500);
+                Hold(rows[0], 120, 20, 1500, () => rows[0].blLockPartial);
                 Dialer.Ui(() =>
                 {
                     Assert.Equal(0, Dialer.Get<int>(Dialer.Form, "intActiveContactIndexElement"));

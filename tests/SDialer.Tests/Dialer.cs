@@ -58,9 +58,34 @@ namespace SDialer.Tests
                     fflush(IntPtr.Zero);
                     dup2(saved, 1);
                     close(saved);
-                    AppDomain.Unload(domain);
+                    Unload(domain);
                 }
             }
+        }
+
+        /// <summary>
+        /// Unloads a run's domain. Mono waits there for every thread of the domain to end; should
+        /// one never end, the tests go on without the domain rather than hang.
+        /// </summary>
+        private static void Unload(AppDomain domain)
+        {
+            Exception error = null;
+            Thread unload = new Thread(() =>
+            {
+                try
+                {
+                    AppDomain.Unload(domain);
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+            }) { IsBackground = true };
+            unload.Start();
+            if (!unload.Join(30000))
+                Console.Error.WriteLine("The dialer's domain did not unload within 30 s; the tests go on.");
+            else if (error != null)
+                throw error;
         }
 
         /// <summary>
@@ -123,7 +148,7 @@ namespace SDialer.Tests
 
         /// <summary>
         /// Starts the program as Main does, on a thread of its own, and waits until the start-up
-        /// work (InitializeProgram) is done.
+        /// work (InitializeProgram) is done and a window of it has been activated.
         /// </summary>
         public static void Start(params string[] args)
         {
@@ -143,7 +168,15 @@ namespace SDialer.Tests
             uiThread.Start();
             WaitFor(() => (bool)typeof(SmartDialer).GetField("blProgramInitialized", Any).GetValue(null));
             Form = (SmartDialer)Application.OpenForms[0];
-            Ui(() => { });
+            WaitFor(() => Ui(() => Application.OpenForms.Cast<System.Windows.Forms.Form>().Any(Active)));
+        }
+
+        /// <summary>
+        /// Whether the window has had its activation (Mono sets is_active just before OnActivated).
+        /// </summary>
+        public static bool Active(System.Windows.Forms.Form window)
+        {
+            return Get<bool>(window, "is_active");
         }
 
         public static void Stop()
@@ -163,12 +196,25 @@ namespace SDialer.Tests
         /// </summary>
         public static void Ui(Action action)
         {
-            Form.Invoke(action);
+            Ui<object>(() => { action(); return null; });
         }
 
+        /// <summary>
+        /// A program's thread that does not answer within 30 s fails the test instead of hanging it.
+        /// </summary>
         public static T Ui<T>(Func<T> function)
         {
-            return (T)Form.Invoke(function);
+            if (!Form.InvokeRequired)
+                return function();
+            IAsyncResult result = Form.BeginInvoke(function);
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!result.IsCompleted)
+            {
+                if (DateTime.Now > end)
+                    throw new TimeoutException("The program's thread did not answer");
+                Thread.Sleep(1);
+            }
+            return (T)Form.EndInvoke(result);
         }
 
         /// <summary>
@@ -202,12 +248,13 @@ namespace SDialer.Tests
         }
 
         /// <summary>
-        /// The open window of type T, once it is there.
+        /// The open window of type T, once it is there and the main screen has left the front.
         /// </summary>
         public static T Window<T>() where T : System.Windows.Forms.Form
         {
             T window = null;
-            WaitFor(() => (window = Ui(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible))) != null);
+            WaitFor(() => (window = Ui(() => System.Windows.Forms.Form.ActiveForm == Form ? null
+                : Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible))) != null);
             return window;
         }
 
@@ -256,13 +303,17 @@ namespace SDialer.Tests
         }
 
         /// <summary>
-        /// A long press: the key is held while the program's long-press timer runs out.
+        /// A long press: the key is held for ms and until the program's long-press timer, if the
+        /// press armed it, has run out (and until holds, where given), however late a busy machine
+        /// lets its ticks come.
         /// </summary>
-        public static void LongPress(Control control, int x = 20, int y = 20, int ms = 500)
+        public static void LongPress(Control control, int x = 20, int y = 20, int ms = 500, Func<bool> until = null)
         {
             MouseEventArgs args = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
             Ui(() => Call(control, "OnMouseDown", args));
             Thread.Sleep(ms);
+            WaitFor(() => (Get<int>(control, "intTimerWaitCounter") >= 3 || !Get<System.Windows.Forms.Timer>(control, "scrollTimer").Enabled)
+                && (until == null || Ui(until)));
             Ui(() =>
             {
                 Call(control, "OnClick", EventArgs.Empty);
@@ -314,17 +365,26 @@ namespace SDialer.Tests
         /// </summary>
         public static Settings OpenSettings()
         {
-            WaitFor(() => Ui(() => System.Windows.Forms.Form.ActiveForm == Form));
+            WaitFor(() => Ui(() => Active(Form)));
             LongPress(Get<PictureButtonNumPad[]>(Form, "imgButton")[1]);
             return Window<Settings>();
         }
 
         /// <summary>
-        /// Chooses the settings' OK menu item.
+        /// Chooses the settings' OK menu item, and waits for the main screen to be activated again
+        /// (its activation resets the search).
         /// </summary>
         public static void Confirm(Settings settings)
         {
-            Ui(() => Call(Get<MenuItem>(settings, "mnOK"), "OnClick", EventArgs.Empty));
+            bool activated = false;
+            EventHandler back = delegate { activated = true; };
+            Ui(() =>
+            {
+                Form.Activated += back;
+                Call(Get<MenuItem>(settings, "mnOK"), "OnClick", EventArgs.Empty);
+            });
+            WaitFor(() => activated);
+            Ui(() => Form.Activated -= back);
         }
 
         /// <summary>

@@ -30,6 +30,17 @@ namespace SDialer.Tests
         }
 
         /// <summary>
+        /// A new phone with WriteLog's calls, the program started and its log opened.
+        /// </summary>
+        private static CallLogDlg StartWithLog()
+        {
+            Dialer.Reset();
+            WriteLog();
+            Dialer.Start();
+            return OpenLog();
+        }
+
+        /// <summary>
         /// Opens the log with a long press on the main screen's call key and waits until it has
         /// filled its rows.
         /// </summary>
@@ -137,10 +148,7 @@ namespace SDialer.Tests
         {
             Dialer.Run(() =>
             {
-                Dialer.Reset();
-                WriteLog();
-                Dialer.Start();
-                CallLogDlg log = OpenLog();
+                CallLogDlg log = StartWithLog();
                 PictureButtonCLog[] types = Dialer.Get<PictureButtonCLog[]>(log, "pictureButtonCLType");
                 Dialer.Click(types[2]);
                 Assert.Equal(new[] { "5552", "5559", "5553" }, Shown(log));
@@ -161,10 +169,7 @@ namespace SDialer.Tests
         {
             Dialer.Run(() =>
             {
-                Dialer.Reset();
-                WriteLog();
-                Dialer.Start();
-                CallLogDlg log = OpenLog();
+                CallLogDlg log = StartWithLog();
                 PictureButtonCLList[] rows = Dialer.Get<PictureButtonCLList[]>(log, "pictureButtonCLList");
                 Dialer.Click(rows[5], 170, 20);
                 Dialer.Click(rows[5], 170, 20);
@@ -188,10 +193,7 @@ namespace SDialer.Tests
         {
             Dialer.Run(() =>
             {
-                Dialer.Reset();
-                WriteLog();
-                Dialer.Start();
-                CallLogDlg log = OpenLog();
+                CallLogDlg log = StartWithLog();
                 Dialer.Click(Dialer.Get<PictureButtonCLList[]>(log, "pictureButtonCLList")[1]);
                 Dialer.Click(Dialer.Get<PictureButton>(log, "pictureButtonCall"));
                 Assert.Contains("MakeCall 5552\n", Dialer.Output);
@@ -206,10 +208,7 @@ namespace SDialer.Tests
         {
             Dialer.Run(() =>
             {
-                Dialer.Reset();
-                WriteLog();
-                Dialer.Start();
-                CallLogDlg log = OpenLog();
+                CallLogDlg log = StartWithLog();
                 PictureButtonCLList[] rows = Dialer.Get<PictureButtonCLList[]>(log, "pictureButtonCLList");
                 PictureButton close = Dialer.Get<PictureButton>(log, "pictureButtonCLExit");
                 Dialer.Click(rows[5], 170, 20);
@@ -230,10 +229,7 @@ namespace SDialer.Tests
         {
             Dialer.Run(() =>
             {
-                Dialer.Reset();
-                WriteLog();
-                Dialer.Start();
-                CallLogDlg log = OpenLog();
+                CallLogDlg log = StartWithLog();
                 PictureButtonCLog[] types = Dialer.Get<PictureButtonCLog[]>(log, "pictureButtonCLType");
                 Dialer.Click(Dialer.Get<PictureButtonCLList[]>(log, "pictureButtonCLList")[4]);
                 Dialer.LongPress(types[0]);
@@ -278,10 +274,7 @@ namespace SDialer.Tests
         {
             Dialer.Run(() =>
             {
-                Dialer.Reset();
-                WriteLog();
-                Dialer.Start();
-                CallLogDlg log = OpenLog();
+                CallLogDlg log = StartWithLog();
                 Assert.Equal(new long[] { 0, 2, 3, 13, 16, 16, 21, 25 }, Times(3));
                 Assert.Equal(new long[] { 0, 0 }, Times(0));
                 Assert.Equal(new long[] { 1, 11, 15 }, Times(1));
@@ -296,10 +289,7 @@ namespace SDialer.Tests
         {
             Dialer.Run(() =>
             {
-                Dialer.Reset();
-                WriteLog();
-                Dialer.Start();
-                CallLogDlg log = OpenLog();
+                CallLogDlg log = StartWithLog();
                 PictureButtonCLList[] rows = Dialer.Get<PictureButtonCLList[]>(log, "pictureButtonCLList");
                 Dialer.LongPress(rows[3]);
                 Assert.Equal(new[] { "7778", "7778" }, Shown(log));

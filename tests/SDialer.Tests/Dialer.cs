@@ -122,6 +122,10 @@ namespace SDialer.Tests
                 File.Delete(Path.Combine(Folder, name));
             File.Delete(ControlFile);
             File.Delete(StartUpLink);
+            // Mono's file dialog keeps its last folder in HOME and stalls when that folder is gone.
+            string dialogMemory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "mwf_config");
+            if (File.Exists(dialogMemory))
+                File.Delete(dialogMemory);
             Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\SDialer", false);
             Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"ControlPanel\Owner", false);
             Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"System\State\Phone", false);

@@ -172,6 +172,30 @@ namespace SDialer.Tests
                     last.Text = "Wolf";
                     last.ContextMenu.MenuItems[0].PerformClick();
                     Assert.Equal("Wolf", Clipboard.GetText());
+                });
+                // Copy and Cut of nothing, the empty label's or the editor's, leave an empty text
+                // that Paste inserts as nothing.
+                Dialer.Click(first);
+                Dialer.Ui(() =>
+                {
+                    first.ContextMenu.MenuItems[0].PerformClick();
+                    Assert.Equal("", Clipboard.GetText());
+                    Clipboard.SetText("Wolf");
+                    first.ContextMenu.MenuItems[1].PerformClick();
+                    Assert.Equal("", Clipboard.GetText());
+                });
+                TextBox editor = Dialer.Get<TextBox>(typeof(AddEditLabel), "Editor");
+                Dialer.Click(last);
+                Dialer.Click(last);
+                Dialer.Ui(() =>
+                {
+                    Assert.Same(last, editor.Parent);
+                    editor.Select(1, 0);
+                    Clipboard.SetText("Wolf");
+                    editor.ContextMenu.MenuItems[0].PerformClick();
+                    editor.ContextMenu.MenuItems[1].PerformClick();
+                    editor.ContextMenu.MenuItems[2].PerformClick();
+                    Assert.Equal("Wolf", last.Text);
                     Menu("mnCancel");
                 });
             });

@@ -2,7 +2,8 @@
 // tab-separated UTF-8 file Contacts.txt in the program folder: the first line names the fields
 // (Contact's property names, and Picture for an image file's path), then one contact a line. A
 // missing file is an empty store. Tab, line break and backslash inside a field are written as
-// \t, \n, \r and \\.
+// \t, \n, \r and \\. The collection is a live view, as on the phone: when someone else has
+// written the file since it last read or wrote it, it reads it again, in the order last sorted.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,32 +17,68 @@ namespace Microsoft.WindowsMobile.PocketOutlook
     public class ContactCollection : IEnumerable
     {
         private readonly List<Contact> contacts = new List<Contact>();
+        private string stamp;
+        private string sortProperty;
+        private bool sortDescending;
 
         private static string FileName
         {
             get { return Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Contacts.txt"); }
         }
 
+        /// <summary>
+        /// The file's write time and length as last seen; empty without a file.
+        /// </summary>
+        private static string Stamp()
+        {
+            FileInfo file = new FileInfo(FileName);
+            return file.Exists ? file.LastWriteTimeUtc.Ticks + " " + file.Length : "";
+        }
+
         internal static ContactCollection Load()
         {
             ContactCollection collection = new ContactCollection();
-            if (!File.Exists(FileName))
-                return collection;
+            collection.Read();
+            return collection;
+        }
+
+        private void Read()
+        {
+            contacts.Clear();
+            stamp = Stamp();
+            if (stamp.Length == 0)
+                return;
             string[] lines = File.ReadAllLines(FileName, Encoding.UTF8);
             if (lines.Length == 0)
-                return collection;
+                return;
             string[] header = lines[0].Split('\t');
             for (int i = 1; i < lines.Length; i++)
             {
                 if (lines[i].Length == 0)
                     continue;
                 string[] values = lines[i].Split('\t');
-                Contact contact = new Contact(collection);
+                Contact contact = new Contact(this);
                 for (int j = 0; j < header.Length && j < values.Length; j++)
                     contact[header[j]] = Unescape(values[j]);
-                collection.contacts.Add(contact);
+                contacts.Add(contact);
             }
-            return collection;
+        }
+
+        /// <summary>
+        /// The contacts, read again first when someone else has written the file.
+        /// </summary>
+        private List<Contact> Contacts
+        {
+            get
+            {
+                if (Stamp() != stamp)
+                {
+                    Read();
+                    if (sortProperty != null)
+                        Sort(sortProperty, sortDescending);
+                }
+                return contacts;
+            }
         }
 
         internal void Save()
@@ -57,6 +94,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
                 text.Append('\n');
             }
             File.WriteAllText(FileName, text.ToString(), new UTF8Encoding(false));
+            stamp = Stamp();
         }
 
         private static string Escape(string value)
@@ -88,12 +126,12 @@ namespace Microsoft.WindowsMobile.PocketOutlook
 
         public int Count
         {
-            get { return contacts.Count; }
+            get { return Contacts.Count; }
         }
 
         public Contact this[int index]
         {
-            get { return contacts[index]; }
+            get { return Contacts[index]; }
         }
 
         public bool AllowNew
@@ -107,7 +145,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         public Contact AddNew()
         {
             Contact contact = new Contact(this);
-            contacts.Add(contact);
+            Contacts.Add(contact);
             return contact;
         }
 
@@ -116,6 +154,8 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         /// </summary>
         public void Sort(string property, bool descending)
         {
+            sortProperty = property;
+            sortDescending = descending;
             List<Contact> sorted = descending
                 ? contacts.OrderByDescending(c => c[property], StringComparer.CurrentCultureIgnoreCase).ToList()
                 : contacts.OrderBy(c => c[property], StringComparer.CurrentCultureIgnoreCase).ToList();
@@ -125,7 +165,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
 
         public IEnumerator GetEnumerator()
         {
-            return contacts.GetEnumerator();
+            return Contacts.GetEnumerator();
         }
     }
 }

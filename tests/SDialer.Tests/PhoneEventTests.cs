@@ -1,7 +1,7 @@
 using System.Collections;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.WindowsMobile.PocketOutlook;
 using Xunit;
 
 namespace SDialer.Tests
@@ -98,8 +98,13 @@ namespace SDialer.Tests
                 Assert.Equal(new[] { "Carl" }, Dialer.VisibleNames());
                 AddContact("Anna", "5551");
                 Dialer.Send(33024);
-                Assert.Equal(new[] { "Bob", "Carl", "Anna" }, Dialer.VisibleNames());
+                Assert.Equal(new[] { "Anna", "Bob", "Carl" }, Dialer.VisibleNames());
                 Assert.Equal("", Dialer.Ui(() => display.Text));
+                Dialer.WriteContacts("Carl\t\tMiller\t\t5554\t\t", "Anna\t\t\t\t5551\t\t");
+                Dialer.Send(33026);
+                Assert.Equal(new[] { "Anna", "Carl" }, Dialer.VisibleNames());
+                Dialer.Click(Dialer.Get<PictureButtonList[]>(Dialer.Form, "imgButtonList")[1]);
+                Assert.Equal("5554", Dialer.Ui(() => display.CallNumber));
             });
         }
 
@@ -249,15 +254,12 @@ namespace SDialer.Tests
             });
         }
 
+        /// <summary>
+        /// Adds a contact to the store as another program does, at the end of Contacts.txt.
+        /// </summary>
         private static void AddContact(string first, string number)
         {
-            Dialer.Ui(() =>
-            {
-                Contact contact = SmartDialer.collContacts.AddNew();
-                contact.FirstName = first;
-                contact.MobileTelephoneNumber = number;
-                contact.Update();
-            });
+            File.AppendAllText(Path.Combine(Dialer.Folder, "Contacts.txt"), first + "\t\t\t\t" + number + "\t\t\n");
         }
     }
 }

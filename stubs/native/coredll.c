@@ -2,10 +2,12 @@
    Every function the dialer imports answers neutrally (0, false or nothing), except those that
    report on standard output what the phone would do: CreateProcess, keybd_event and ShowWindow.
    SHGetSpecialFolderPath gives the phone's start-up folder, SetCapture/GetCapture keep a handle
-   and Sleep sleeps. */
+   and Sleep sleeps. GetActiveWindow asks the X server (libX11) for the window that holds the
+   input focus and answers its one child, which under Mono is the Form's Handle; else 0. */
 #include <stdio.h>
 #include <stdint.h>
 #include <unistd.h>
+#include <X11/Xlib.h>
 
 typedef uint16_t wchar16;
 
@@ -87,6 +89,24 @@ void *GetCapture(void)
     return captured;
 }
 
+void *GetActiveWindow(void)
+{
+    static Display *display = 0;
+    Window focus, root, parent, *children = 0, active = 0;
+    unsigned int count = 0;
+    int revert;
+    if (!display && !(display = XOpenDisplay(0)))
+        return 0;
+    XGetInputFocus(display, &focus, &revert);
+    if (focus != None && focus != PointerRoot && XQueryTree(display, focus, &root, &parent, &children, &count)) {
+        if (count == 1)
+            active = children[0];
+        if (children)
+            XFree(children);
+    }
+    return (void *)active;
+}
+
 void Sleep(int ms)
 {
     usleep((useconds_t)ms * 1000);
@@ -94,7 +114,6 @@ void Sleep(int ms)
 
 void *FindWindowW(const char *cls, const char *name) { return 0; }
 void *GetDesktopWindow(void) { return 0; }
-void *GetActiveWindow(void) { return 0; }
 int GetWindowText(void *hwnd, char *text, int max) { return 0; }
 int SetForegroundWindow(void *hwnd) { return 0; }
 void *SetActiveWindow(void *hwnd) { return 0; }

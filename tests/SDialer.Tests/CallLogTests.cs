@@ -200,6 +200,10 @@ namespace SDialer.Tests
                 Dialer.Click(Dialer.Get<PictureButtonCLList[]>(log, "pictureButtonCLList")[3]);
                 Key(log, Keys.Enter);
                 Assert.Contains("MakeCall 7778\n", Dialer.Output);
+                // The key helper's Enter, with the log in front, dials the log's selection.
+                Dialer.Send(0x100, (int)Keys.Enter);
+                Assert.Equal(2, Dialer.Count(Dialer.Output, "MakeCall 7778\n"));
+                Assert.DoesNotContain("MakeCall 5551", Dialer.Output);
             });
         }
 

@@ -279,7 +279,7 @@ namespace WindowsCE.Win32
         public static IntPtr GetHWnd(Control ctrl)
         {
             IntPtr oldFocus = GetCapture();
-            ctrl.Capture = true;
+            SetCapture(ctrl.Handle);
             IntPtr newFocus = GetCapture();
             SetCapture(oldFocus);
             return newFocus;

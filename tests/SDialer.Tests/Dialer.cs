@@ -152,7 +152,8 @@ namespace SDialer.Tests
 
         /// <summary>
         /// Starts the program as Main does, on a thread of its own, and waits until the start-up
-        /// work (InitializeProgram) is done and a window of it has been activated.
+        /// work (InitializeProgram) is done, a window of it has been activated and the main
+        /// screen is drawn (the call key takes its image at its first paint).
         /// </summary>
         public static void Start(params string[] args)
         {
@@ -173,6 +174,7 @@ namespace SDialer.Tests
             WaitFor(() => (bool)typeof(SmartDialer).GetField("blProgramInitialized", Any).GetValue(null));
             Form = (SmartDialer)Application.OpenForms[0];
             WaitFor(() => Ui(() => Application.OpenForms.Cast<System.Windows.Forms.Form>().Any(Active)));
+            WaitFor(() => Get<CallButton>(Form, "imgButtonCall").bmImage != null);
         }
 
         /// <summary>

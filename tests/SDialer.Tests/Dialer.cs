@@ -213,13 +213,8 @@ namespace SDialer.Tests
             if (!Form.InvokeRequired)
                 return function();
             IAsyncResult result = Form.BeginInvoke(function);
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (!result.IsCompleted)
-            {
-                if (DateTime.Now > end)
-                    throw new TimeoutException("The program's thread did not answer");
-                Thread.Sleep(1);
-            }
+            if (!result.AsyncWaitHandle.WaitOne(30000))
+                throw new TimeoutException("The program's thread did not answer");
             return (T)Form.EndInvoke(result);
         }
 

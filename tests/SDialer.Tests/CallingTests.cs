@@ -16,9 +16,12 @@ namespace SDialer.Tests
             Dialer.VibrationOver();
         }
 
-        private static void Hold(Control control, int x, int y, int ms, System.Func<bool> until)
+        /// <summary>
+        /// Holds a contact row until it has locked its partial area.
+        /// </summary>
+        private static void Hold(PictureButtonList row, int x, int y, int ms)
         {
-            Dialer.LongPress(control, x, y, ms, until);
+            Dialer.LongPress(row, x, y, ms, () => row.blLockPartial);
             Dialer.VibrationOver();
         }
 
@@ -115,14 +118,14 @@ namespace SDialer.Tests
                 Dialer.WriteContacts("A\t\t\t\t1\t\t", "B\t\t\t\t2\t\t", "C\t\t\t\t3\t\t", "D\t\t\t\t4\t\t", "E\t\t\t\t5\t\t", "F\t\t\t\t6\t\t", "G\t\t\t\t7\t\t");
                 Dialer.Start();
                 PictureButtonList[] rows = Dialer.Get<PictureButtonList[]>(Dialer.Form, "imgButtonList");
-                Hold(rows[3], 120, 20, 1500, () => rows[3].blLockPartial);
+                Hold(rows[3], 120, 20, 1500);
                 Dialer.Ui(() =>
                 {
                     Assert.Equal(3, Dialer.Get<int>(Dialer.Form, "intActiveContactIndexElement"));
                     Assert.Equal("G", Dialer.Get<string>(rows[3], "strName1"));
                     Assert.True(rows[3].blLockPartial);
                 });
-                Hold(rows[0], 120, 20, 1500, () => rows[0].blLockPartial);
+                Hold(rows[0], 120, 20, 1500);
                 Dialer.Ui(() =>
                 {
                     Assert.Equal(0, Dialer.Get<int>(Dialer.Form, "intActiveContactIndexElement"));

@@ -41,12 +41,11 @@ namespace SDialer.Tests
         }
 
         /// <summary>
-        /// Opens the log with a long press on the main screen's call key, once the main screen is
-        /// in front, and waits until it has filled its rows.
+        /// Opens the log with a long press on the main screen's call key and waits until it has
+        /// filled its rows.
         /// </summary>
         private static CallLogDlg OpenLog()
         {
-            Dialer.WaitFor(() => Dialer.Ui(() => Dialer.Active(Dialer.Form)));
             Dialer.LongPress(Dialer.Get<CallButton>(Dialer.Form, "imgButtonCall"));
             CallLogDlg log = Dialer.Window<CallLogDlg>();
             Dialer.WaitFor(() => Dialer.Ui(() => Form.ActiveForm == log));

@@ -304,13 +304,15 @@ namespace SDialer.Tests
         }
 
         /// <summary>
-        /// A long press: the key is held for ms and until the program's long-press timer, if the
-        /// press armed it, has run out (and until holds, where given), however late a busy machine
-        /// lets its ticks come.
+        /// A long press, begun once the key's window is in front (an activation that comes later
+        /// takes the focus from the key and cancels the press): the key is held for ms and until
+        /// the program's long-press timer, if the press armed it, has run out (and until holds,
+        /// where given), however late a busy machine lets its ticks come.
         /// </summary>
         public static void LongPress(Control control, int x = 20, int y = 20, int ms = 500, Func<bool> until = null)
         {
             MouseEventArgs args = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+            WaitFor(() => Ui(() => Active(control.FindForm())));
             Ui(() => Call(control, "OnMouseDown", args));
             Thread.Sleep(ms);
             WaitFor(() => (Get<int>(control, "intTimerWaitCounter") >= 3 || !Get<System.Windows.Forms.Timer>(control, "scrollTimer").Enabled)
@@ -361,12 +363,10 @@ namespace SDialer.Tests
         }
 
         /// <summary>
-        /// Opens the settings as the user does, with a long press on key 1, once the main screen
-        /// is in front.
+        /// Opens the settings as the user does, with a long press on key 1.
         /// </summary>
         public static Settings OpenSettings()
         {
-            WaitFor(() => Ui(() => Active(Form)));
             LongPress(Get<PictureButtonNumPad[]>(Form, "imgButton")[1]);
             return Window<Settings>();
         }

@@ -759,9 +759,12 @@ public class PictureButtonList : PictureButton
       HScrollTimer.Enabled = true;
    }
 
+   /// <summary>
+   /// HScrollTimer is shared, so only this button's handler is taken off it.
+   /// </summary>
    protected override void Dispose(bool disposing)
    {
-      HScrollTimer.Dispose();
+      HScrollTimer.Tick -= new System.EventHandler(HScrollTimer_Tick);
       base.Dispose(disposing);
    }
 

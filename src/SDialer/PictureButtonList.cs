@@ -58,9 +58,12 @@ namespace SDialer
 			HScrollTimer.Enabled = true;
 		}
 
+		/// <summary>
+		/// HScrollTimer is shared, so only this row's handler is taken off it.
+		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			HScrollTimer.Dispose();
+			HScrollTimer.Tick -= new System.EventHandler(HScrollTimer_Tick);
 			base.Dispose(disposing);
 		}	
 

@@ -25,6 +25,9 @@ namespace SDialer.Tests
                     Assert.Equal("Acme", Dialer.Get<string>(rows[1], "strCompany"));
                     Assert.All(rows, r => Assert.True(r.Visible));
                 });
+                // A row that goes away leaves the shared scroll timer running for the others.
+                uint ticks = Dialer.Ui(() => { new PictureButtonList().Dispose(); return Dialer.Get<uint>(typeof(PictureButtonList), "intTicCount"); });
+                Dialer.WaitFor(() => Dialer.Ui(() => Dialer.Get<uint>(typeof(PictureButtonList), "intTicCount")) > ticks);
             });
         }
     }

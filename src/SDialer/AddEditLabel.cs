@@ -121,15 +121,14 @@ namespace SDialer
         #region Dispose
 
         /// <summary>
-        /// Editor is static, so this disposes the one editor shared by every label. Nulling it
-        /// makes a later Dispose skip it.
+        /// Editor is static and shared by every label, so it is only taken out of this label,
+        /// not disposed with it.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (Editor != null)
+            if (Editor.Parent == this)
             {
-                Editor.Dispose();
-                Editor = null;
+                Editor.Parent = null;
             }
 
             base.Dispose( disposing );

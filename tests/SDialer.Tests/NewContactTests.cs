@@ -48,6 +48,8 @@ namespace SDialer.Tests
                 Dialer.Reset();
                 Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t");
                 NewContact form = StartAndOpen();
+                // A label that goes away leaves the shared editor to the others.
+                Dialer.Ui(() => new AddEditLabel().Dispose());
                 TextBox editor = Dialer.Get<TextBox>(typeof(AddEditLabel), "Editor");
                 AddEditLabel first = Field<AddEditLabel>("tbFirstName");
                 Dialer.Click(first);

@@ -363,6 +363,7 @@ namespace SDialer
 		/// </summary>
 		protected override void OnResize(System.EventArgs e)
 		{
+			base.OnResize(e);
 			// Text and border positions depend on Width and Height, so the whole control is
 			// repainted.
 			this.Invalidate();

@@ -41,6 +41,9 @@ namespace SDialer
                 {
                     components.Dispose();
                 }
+                // The control owns its image.
+                if (img != null)
+                    img.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -358,11 +358,12 @@ public class PictureButton : Control
          }
       }
 
-      // clip out 2 bezel regions of width
-      g.Clip = new Region( new Rectangle( (int)(2 * ScaleFactor.Width),
+      // clip out 2 bezel regions of width; the Graphics keeps its own copy of the region
+      using (Region rgnClip = new Region( new Rectangle( (int)(2 * ScaleFactor.Width),
                                     (int)(1 * ScaleFactor.Height),
                                     (int)(ClientSize.Width - 4 * ScaleFactor.Width),
-                                    (int)(ClientSize.Height - 2 * ScaleFactor.Width)) );
+                                    (int)(ClientSize.Height - 2 * ScaleFactor.Width)) ))
+         g.Clip = rgnClip;
    }
 
    protected override void OnPaint(PaintEventArgs e)

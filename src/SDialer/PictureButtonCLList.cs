@@ -62,7 +62,9 @@ namespace SDialer
 		{
 			base.PaintArea(e);
 			
-			e.Clip = new Region(new Rectangle((int)(2*ScaleFactor.Width), 0, (int)(Width - 4*ScaleFactor.Width), ClientSize.Height));
+			// The Graphics keeps its own copy of the region.
+			using (Region rgnClip = new Region(new Rectangle((int)(2*ScaleFactor.Width), 0, (int)(Width - 4*ScaleFactor.Width), ClientSize.Height)))
+				e.Clip = rgnClip;
 
 			// The clip is still set with no entry, so the base image is drawn but no text.
 			if (CallData == null)

@@ -102,7 +102,9 @@ namespace SDialer
 		{
 			base.PaintArea(e);
 
-			e.Clip = new Region(new Rectangle(2, 0, ClientSize.Width - 4, ClientSize.Height));
+			// The Graphics keeps its own copy of the region.
+			using (Region rgnClip = new Region(new Rectangle(2, 0, ClientSize.Width - 4, ClientSize.Height)))
+				e.Clip = rgnClip;
 			GraphicsUnit gpuPixel = GraphicsUnit.Pixel;
 
 			SizeF szFont1 = e.MeasureString(strName1, Font);

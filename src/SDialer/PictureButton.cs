@@ -672,8 +672,9 @@ public class PictureButtonCLList : PictureButton
                      GraphicsUnit.Pixel, attrTransparent);
 
       sz = g.MeasureString(strDisplay, this.Font);
-      // The main text starts right of the call-type icon column.
-      g.DrawString(strDisplay, Font, brushMainText, (int)(bmCLType.Width * ScaleFactor.Width),
+      // The main text starts right of the call-type icon column, or at the left edge without
+      // the icons.
+      g.DrawString(strDisplay, Font, brushMainText, (bmCLType == null) ? 0 : (int)(bmCLType.Width * ScaleFactor.Width),
                   (int)(this.Size.Height - sz.Height) >> 1);
       brushMainText.Dispose();
       brushTimeText.Dispose();

@@ -127,8 +127,8 @@ namespace SDialer
 					0, bmCLType.Width*(int)CallData.CallType, bmCLType.Width, bmCLType.Width, GraphicsUnit.Pixel, attrTransparent );
 
 			szFont = e.MeasureString(strCName, Font);
-			// bmCLType is read here even when the icon above was skipped for being null.
-			e.DrawString(strCName, Font, bClText, (int)(bmCLType.Width * ScaleFactor.Width), (int)(this.Size.Height - szFont.Height) >> 1);
+			// Without the icons the name starts at the left edge.
+			e.DrawString(strCName, Font, bClText, (bmCLType == null) ? 0 : (int)(bmCLType.Width * ScaleFactor.Width), (int)(this.Size.Height - szFont.Height) >> 1);
 			bClText.Dispose();
 			bSmallFont.Dispose();
 		}

@@ -344,8 +344,9 @@ namespace SDialer
             alStoredArray = arLogList;
             intLastPressedListButton = 0;
             intActiveContactIndexElement = 0;
-            // Filters by name when there is one and by number otherwise.
-            if (logEntry.Name.Length > 0)
+            // Filters by name when there is one (an unknown caller's is null) and by number
+            // otherwise.
+            if ((logEntry.Name ?? "").Length > 0)
             {
                 RefreshList(logEntry.Name);
             }

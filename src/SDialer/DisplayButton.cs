@@ -430,7 +430,7 @@ namespace SDialer
                             (int)(this.Height - rcSize.Height - 37 * ScaleFactor.Height));
                         // With neither a name nor a number, String12 is shown; with a name, the
                         // number goes small on the bottom line.
-                        if (stLastCall.CallName.Length == 0)
+                        if ((stLastCall.CallName ?? "").Length == 0)
                             if (stLastCall.CallNumber.Length == 0)
                                 e.DrawString(SDialer.Properties.Resources.String12, this.Font, BrushText, CallNameRect);
                             else

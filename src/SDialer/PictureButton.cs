@@ -622,7 +622,8 @@ public class PictureButtonCLList : PictureButton
       g.DrawString(strStart, smallFont, brushTimeText,
                    (int)(25 * ScaleFactor.Width), (int)(2 * ScaleFactor.Height));
 
-      string strDisplay = CallData.Name;
+      // The phone's log gives no name (null) for an unknown caller.
+      string strDisplay = CallData.Name ?? "";
       StringBuilder strInfo = new StringBuilder();
       if (strDisplay.Length > 0) {
          strInfo.Append(CallData.NameType);
@@ -658,7 +659,7 @@ public class PictureButtonCLList : PictureButton
 
       // The number goes on the bottom line only when the name took the main line. It is clipped to
       // the space left of the info text.
-      if (CallData.Name.Length > 0) {
+      if ((CallData.Name ?? "").Length > 0) {
          g.DrawString(CallData.Number, smallFont, brushTimeText,
                       new Rectangle((int)(2 * ScaleFactor.Width), ptStart.Y,
                                     (int)(ptStart.X - (3 * ScaleFactor.Width)), (int)sz.Height));

@@ -81,7 +81,8 @@ namespace SDialer
 
 			e.DrawString(sFirstRow, smallFont, bSmallFont, (int)(25*ScaleFactor.Width), (int)(2*ScaleFactor.Height));
 
-			string strCName = CallData.Name;
+			// The phone's log gives no name (null) for an unknown caller.
+			string strCName = CallData.Name ?? "";
 			StringBuilder sbSTmp = new StringBuilder();
 
 			if (strCName.Length > 0)

@@ -31,14 +31,20 @@ namespace SDialer
             BinaryWriter writer = new BinaryWriter(output);
             // Each slot is written as an Int32 followed by two length-prefixed strings. Load reads
             // the same order, so the two must change together.
-            for (int i = 0; i < 10; i++)
+            try
             {
-                writer.Write(KeyType[i]);
-                writer.Write(PhoneNumber[i]);
-                writer.Write(ContactName[i]);
+                for (int i = 0; i < 10; i++)
+                {
+                    writer.Write(KeyType[i]);
+                    writer.Write(PhoneNumber[i]);
+                    writer.Write(ContactName[i]);
+                }
             }
-            writer.Close();
-            output.Close();
+            finally
+            {
+                writer.Close();
+                output.Close();
+            }
         }
 
         public static bool Load()

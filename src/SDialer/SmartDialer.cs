@@ -221,7 +221,12 @@ namespace SDialer
 		public static bool blOutgoingCall = false;
 
 		/// <summary>
-		/// True while the helper window exists; the value is not stored anywhere else.
+		/// The last choice, which SaveSettings writes: the helper's window comes up only some
+		/// time after the helper is started or closed.
+		/// </summary>
+		private static bool blUseGreenKey = false;
+		/// <summary>
+		/// True while the helper window exists.
 		/// </summary>
 		public bool UseGreenKey
 		{
@@ -239,6 +244,7 @@ namespace SDialer
 					WM_CLOSE, 
 					(IntPtr) 0, 
 					(IntPtr) 0);
+				blUseGreenKey = value;
 
 				if (value)
 				{
@@ -1529,7 +1535,7 @@ namespace SDialer
 			w.Write(PictureButtonNumPad.blKeybAutoScale);
 			w.Write(LeftHand);
 			w.Write(EnableEditContact);
-			w.Write(UseGreenKey);
+			w.Write(blUseGreenKey);
 			w.Write(DisplayContactPicture);
 			w.Write(PictureButtonList.AutoscrollLongNames);
 			w.Write(blSuspendAfterTalk);

@@ -227,12 +227,19 @@ namespace SDialer.Tests
             {
                 Dialer.Reset();
                 Dialer.Start();
+                // The first start starts the helper and saves the choice, though its window is not up yet.
+                Assert.Equal(true, ReadIni()["GreenKey"]);
                 Settings settings = Dialer.OpenSettings();
                 Dialer.Ui(() => Assert.False(settings.chbUseGreenKey.Checked));
                 Dialer.Click(settings.chbUseGreenKey);
                 Dialer.Confirm(settings);
                 string line = "CreateProcess " + Dialer.Folder + "\\sdcap.exe " + SmartDialer.msgWindow.Hwnd;
                 Assert.Equal(2, Dialer.Output.Split('\n').Count(l => l == line));
+            });
+            Dialer.Run(() =>
+            {
+                Dialer.Start();
+                Assert.Contains("CreateProcess " + Dialer.Folder + "\\sdcap.exe " + SmartDialer.msgWindow.Hwnd, Dialer.Output);
             });
         }
 

@@ -613,8 +613,8 @@ namespace SDialer
 
 			for(int i=0; i<4; i++)
 			{
-				// Every list row gets long press here, whatever EnableEditContact loaded.
-				imgButtonList[i].blAutoClick = true;
+				// Long press opens the contact only when EnableEditContact is on.
+				imgButtonList[i].blAutoClick = EnableEditContact;
 				imgButtonList[i].AutoClick += new PictureButton.EventHandler(imgButtonList_AutoClick);
 				imgButtonList[i].Click += new System.EventHandler(imgButtonList_Click);
 				imgButtonList[i].intButtonNum = i;

@@ -1301,9 +1301,8 @@ namespace SDialer
             }
             else if ((e.KeyChar < '0') || (e.KeyChar > '9'))
             {
-                // A typed letter is mapped to the first and any later numpad key whose label
-                // contains it. Every matching key appends a digit and narrows the search, so a
-                // letter present on two keys runs the narrowing twice.
+                // A typed letter is mapped to the first numpad key whose label contains it, and
+                // narrows the search once.
                 char C = char.ToLower(e.KeyChar);
                 for (int i = 0; i < 10; i++)
                 {
@@ -1320,6 +1319,7 @@ namespace SDialer
                         SetContactLabels(intActiveContactIndexElement);
 
                         SetSearchedNumpadText();
+                        break;
                     }
                 }
             }

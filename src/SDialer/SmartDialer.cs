@@ -1484,8 +1484,8 @@ namespace SDialer
 			}
 			else if ((e.KeyChar < '0')||(e.KeyChar > '9'))
 			{
-				// A letter is mapped to every key whose text contains it. The search then uses
-				// just that letter, not the whole key.
+				// A letter is mapped to the first key whose text contains it. The search then
+				// uses just that letter, not the whole key.
 				char a = char.ToLower(e.KeyChar);
 				for (int i=0; i<10; i++)
 				{
@@ -1499,6 +1499,7 @@ namespace SDialer
 						intActiveContactIndexElement = 0;
 						SetContactLabels(intActiveContactIndexElement);
 						SetSearchedNumpadText();
+						break;
 					}
 				}
 			}

@@ -20,6 +20,8 @@ namespace Vibration
     {
      
      // The pulse runs on its own thread so the sleeps below never block the calling UI thread.
+     // The busy flag is set before it starts, so a second request right after is dropped too.
+     blCurrentlyVibrating = true ;
      Thread VibrateThread = new Thread( new ThreadStart (Vibration.Vibrate));
      VibrateThread.Start ();
 
@@ -34,6 +36,7 @@ namespace Vibration
     if (blCurrentlyVibrating == false && blVibrateEnabled == true )
     {
      
+     blCurrentlyVibrating = true ;
      Thread VibrateThreadTvice = new Thread( new ThreadStart (Vibration.VibrateTvice));
      VibrateThreadTvice.Start ();
 
@@ -69,6 +72,7 @@ namespace Vibration
       // Any failure shows the message and turns vibration off for good; later triggers do nothing
       // until blVibrateEnabled is set back to true.
       blVibrateEnabled = false ;
+      blCurrentlyVibrating = false ;
      
      }
     }
@@ -104,6 +108,7 @@ namespace Vibration
      {
       MessageBox.Show(e.Message );
       blVibrateEnabled = false ;
+      blCurrentlyVibrating = false ;
      
      }
     }

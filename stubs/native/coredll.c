@@ -125,3 +125,4 @@ int RegisterHotKey(void *hwnd, int id, unsigned int modifiers, unsigned int vk) 
 int GetAsyncKeyState(int vk) { return 0; }
 int SipShowIM(int flag) { return 0; }
 int UnregisterFunc1(unsigned int mode, unsigned int key) { return 0; }
+int CloseHandle(void *handle) { return 0; }

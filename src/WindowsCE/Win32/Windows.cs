@@ -242,16 +242,23 @@ namespace WindowsCE.Win32
                 ProcessInfo pi
                 );
 
+        [DllImport("coredll.dll", SetLastError = true)]
+        private extern static bool CloseHandle(IntPtr hObject);
+
         /// <summary>
         /// Starts the image with no arguments. It returns false if creation failed;
-        /// Marshal.GetLastWin32Error then gives the code, since SetLastError is on.
+        /// Marshal.GetLastWin32Error then gives the code, since SetLastError is on. The new
+        /// process's handles are closed (none after a failure), as nothing waits on them.
         /// </summary>
         public static bool ProcessStart(string cmdline)
         {
             ProcessInfo pi4 = new ProcessInfo();
-            return CreateProcess(cmdline, null,
+            bool blStarted = CreateProcess(cmdline, null,
                 IntPtr.Zero, IntPtr.Zero, 0,
                 0, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, pi4);
+            CloseHandle(pi4.hThread);
+            CloseHandle(pi4.hProcess);
+            return blStarted;
         }
 
         /// <summary>
@@ -260,9 +267,12 @@ namespace WindowsCE.Win32
         public static bool ProcessStart(string cmdline, string parameters)
         {
             ProcessInfo pi4 = new ProcessInfo();
-            return CreateProcess(cmdline, parameters,
+            bool blStarted = CreateProcess(cmdline, parameters,
                 IntPtr.Zero, IntPtr.Zero, 0,
                 0, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, pi4);
+            CloseHandle(pi4.hThread);
+            CloseHandle(pi4.hProcess);
+            return blStarted;
         }
 
 

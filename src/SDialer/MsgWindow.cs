@@ -99,25 +99,23 @@ namespace SDialer
 
         protected override void WndProc(ref Microsoft.WindowsCE.Forms.Message m)
         {
-            // The labels repeat the constant values as literals, so a changed constant must also
-            // be changed here.
             switch (m.Msg)
             {
                 // Any local or remote create, delete or change raises a single ContactsChanged
                 // with no detail of which item changed.
-                case 33024:
-                case 33025:
-                case 33026:
-                case 33029:
-                case 33030:
-                case 33031:
+                case PIM_ITEM_CREATED_LOCAL:
+                case PIM_ITEM_DELETED_LOCAL:
+                case PIM_ITEM_CHANGED_LOCAL:
+                case PIM_ITEM_CREATED_REMOTE:
+                case PIM_ITEM_DELETED_REMOTE:
+                case PIM_ITEM_CHANGED_REMOTE:
                     if (this.ContactsChangedEvent != null)
                     {
                         this.ContactsChangedEvent(this, new EventArgs());
                     }
                     break;
 
-                case 256:
+                case WM_KEYDOWN:
                     if (this.KeyDownEvent != null)
                     {
                         // WParam carries the virtual key code, which is cast straight to Keys.
@@ -125,7 +123,7 @@ namespace SDialer
                     }
                     break;
 
-                case 257:
+                case WM_KEYUP:
                     if (this.KeyUpEvent != null)
                     {
                         this.KeyUpEvent(this, new KeyEventArgs((Keys)m.WParam.ToInt32()));
@@ -134,21 +132,21 @@ namespace SDialer
 
                 // Call dropped and call active share one event, reporting false and true
                 // respectively.
-                case 1025:
+                case WM_CALL_DROPED:
                     if (this.CallInProgressEvent != null)
                     {
                         this.CallInProgressEvent(this, false);
                     }
                     break;
 
-                case 1026:
+                case WM_CALL_ACTIVE:
                     if (this.CallInProgressEvent != null)
                     {
                         this.CallInProgressEvent(this, true);
                     }
                     break;
 
-                case 1027:
+                case WM_PHONE_CALL_TALKING:
                     if (this.TalkInProgressEvent != null)
                     {
                         // The talking state comes from SDRegistry, not from the message
@@ -157,7 +155,7 @@ namespace SDialer
                     }
                     break;
 
-                case 1028:
+                case WM_SDCAP_HANDLE:
                     break;
 
                 // These two PIM codes lie inside the range above but raise no event.

@@ -481,7 +481,7 @@ namespace SDialer
                 // SendMessage is synchronous, so the dialog is closed before the fields below are
                 // reset.
                 Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(hWnd,
-                    NewContact.WM_CLOSE, (IntPtr)0, (IntPtr)0);
+                    NewContact.WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
                 Microsoft.WindowsCE.Forms.MessageWindow.SendMessage(ref msg);
             }
 

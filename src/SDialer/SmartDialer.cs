@@ -242,8 +242,8 @@ namespace SDialer
 				Microsoft.WindowsCE.Forms.Message msg = 
 					Microsoft.WindowsCE.Forms.Message.Create(a, 
 					WM_CLOSE, 
-					(IntPtr) 0, 
-					(IntPtr) 0);
+					IntPtr.Zero, 
+					IntPtr.Zero);
 				blUseGreenKey = value;
 
 				if (value)
@@ -973,8 +973,8 @@ namespace SDialer
 				// Runs only if a talk phase occurred during this call and the option is on.
 				if (blMachSuspend && blSuspendAfterTalk)
 				{
-					Windows.keybd_event(Windows.VK_TTALK, 0, 4, 0);
-					Windows.keybd_event(Windows.VK_TTALK, 0, 6, 0);
+					Windows.keybd_event(Windows.VK_TTALK, 0, Windows.KEYEVENTF_SILENT, 0);
+					Windows.keybd_event(Windows.VK_TTALK, 0, Windows.KEYEVENTF_SILENT | Windows.KEYEVENTF_KEYUP, 0);
 					Windows.Sleep(60);
 				}
 			}
@@ -1097,7 +1097,7 @@ namespace SDialer
 			if (SDRegistry.PhoneActiveCallCount > 0) 
 			{
 				WindowsCE.Win32.Windows.keybd_event(0x73, 0, 0, 0);
-				WindowsCE.Win32.Windows.keybd_event(0x73, 0, 2, 0);
+				WindowsCE.Win32.Windows.keybd_event(0x73, 0, WindowsCE.Win32.Windows.KEYEVENTF_KEYUP, 0);
 			}
 			else 
 			{

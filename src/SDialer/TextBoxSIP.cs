@@ -36,7 +36,7 @@ namespace SDialer
         {
             base.OnGotFocus(e);
             if (blSIPShow)
-                Windows.SipShowIM(1);
+                Windows.SipShowIM((int)Windows.SipStateFlags.Show);
         }
     }
 }

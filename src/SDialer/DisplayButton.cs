@@ -310,7 +310,7 @@ namespace SDialer
                     // and the result is 51 by 51.
                     PW = 51 * ScaleFactor.Width;
                     PH = 68 * ScaleFactor.Height;
-                    SizeF size = new SizeF((float)bmContactPicture.Width / PW, (float)bmContactPicture.Height / PH);
+                    SizeF size = new SizeF(bmContactPicture.Width / PW, bmContactPicture.Height / PH);
                     if (size.Height > size.Width) PW /= size.Height / size.Width;
                     else
                         if (size.Height < size.Width) PH /= size.Width / size.Height;

@@ -249,7 +249,7 @@ public class PictureButton : Control
       // if mouse over our title bar (parent) then put the focus on the parent
 		//  allows to release the edit box from being active
       // this allows the menu button to allow menu to be shown
-      if ((IntPtr)WindowsCE.Win32.Windows.GetActiveWindow() == WindowsCE.Win32.Windows.GetHWnd(Parent))
+      if (WindowsCE.Win32.Windows.GetActiveWindow() == WindowsCE.Win32.Windows.GetHWnd(Parent))
          Parent.Focus();
 
       Invalidate();

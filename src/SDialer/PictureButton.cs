@@ -741,9 +741,9 @@ public class PictureButtonList : PictureButton
    /// intUnderlineLength is shared by all three fields, and start + length must not exceed that
    /// string's length or Substring throws.
    /// </summary>
-   public int blName1Underline = -1;
-   public int blName2Underline = -1;
-   public int blCompanyUnderline = -1;
+   public int intName1Underline = -1;
+   public int intName2Underline = -1;
+   public int intCompanyUnderline = -1;
    public int intUnderlineLength = 0;
    public static Image bmWork = null;
 
@@ -785,9 +785,9 @@ public class PictureButtonList : PictureButton
       strName1 = "";
       strName2 = "";
       strCompany = "";
-      blName1Underline = -1;
-      blName2Underline = -1;
-      blCompanyUnderline = -1;
+      intName1Underline = -1;
+      intName2Underline = -1;
+      intCompanyUnderline = -1;
       intUnderlineLength = 0;
       Visible = false;
    }
@@ -848,11 +848,11 @@ public class PictureButtonList : PictureButton
             xPos = 2 * ScaleFactor.Width;
 
          // Name1 underline
-         if (blName1Underline != -1) {
+         if (intName1Underline != -1) {
             g.FillRectangle(brushUnderline,
-                            (int)xPos + (int)g.MeasureString(strName1.Substring(0, blName1Underline), this.Font).Width,
+                            (int)xPos + (int)g.MeasureString(strName1.Substring(0, intName1Underline), this.Font).Width,
                             (int)(yPos + szName1.Height - intUnderlineHeight1),
-                            (int)g.MeasureString(strName1.Substring(blName1Underline, intUnderlineLength), this.Font).Width,
+                            (int)g.MeasureString(strName1.Substring(intName1Underline, intUnderlineLength), this.Font).Width,
                             intUnderlineHeight1);
          }
 
@@ -863,11 +863,11 @@ public class PictureButtonList : PictureButton
          g.DrawString(strSeparator, this.Font, brushText, xPos + szName1.Width, yPos);
 
          // Name2 underline
-         if (blName2Underline != -1) {
+         if (intName2Underline != -1) {
             g.FillRectangle(brushUnderline,
-                            (int)(xPos + szName1.Width + floatSparatorSzWidth) + (int)g.MeasureString(strName2.Substring(0, blName2Underline), this.Font).Width,
+                            (int)(xPos + szName1.Width + floatSparatorSzWidth) + (int)g.MeasureString(strName2.Substring(0, intName2Underline), this.Font).Width,
                             (int)(yPos + szName2.Height - intUnderlineHeight1),
-                            (int)g.MeasureString(strName2.Substring(blName2Underline, intUnderlineLength), this.Font).Width,
+                            (int)g.MeasureString(strName2.Substring(intName2Underline, intUnderlineLength), this.Font).Width,
                             intUnderlineHeight1);
          }
 
@@ -892,12 +892,12 @@ public class PictureButtonList : PictureButton
             intXScroll = (int)(intTicCount % (uint)(intWidthScroll + 15 * ScaleFactor.Width));
 
          // Name1 underline
-         if (blName1Underline != -1)
+         if (intName1Underline != -1)
          {
             g.FillRectangle(brushUnderline,
-                            (int)xPos + (int)g.MeasureString(strName1.Substring(0, blName1Underline), this.Font).Width - intXScroll,
+                            (int)xPos + (int)g.MeasureString(strName1.Substring(0, intName1Underline), this.Font).Width - intXScroll,
                             (int)(yPos + szName1.Height - intUnderlineHeight1),
-                            (int)g.MeasureString(strName1.Substring(blName1Underline, intUnderlineLength), this.Font).Width,
+                            (int)g.MeasureString(strName1.Substring(intName1Underline, intUnderlineLength), this.Font).Width,
                             intUnderlineHeight1);
          }
 
@@ -922,12 +922,12 @@ public class PictureButtonList : PictureButton
             intXScroll = (int)(intTicCount % (uint)(intWidthScroll + 15 * ScaleFactor.Width));
 
          // Name2 underline
-         if (blName2Underline != -1)
+         if (intName2Underline != -1)
          {
             g.FillRectangle(brushUnderline,
-                            (int)xPos + (int)g.MeasureString(strName2.Substring(0, blName2Underline), this.Font).Width - intXScroll,
+                            (int)xPos + (int)g.MeasureString(strName2.Substring(0, intName2Underline), this.Font).Width - intXScroll,
                             (int)(yPos + szName2.Height - intUnderlineHeight1),
-                            (int)g.MeasureString(strName2.Substring(blName2Underline, intUnderlineLength), this.Font).Width,
+                            (int)g.MeasureString(strName2.Substring(intName2Underline, intUnderlineLength), this.Font).Width,
                             intUnderlineHeight1);
          }
 
@@ -958,11 +958,11 @@ public class PictureButtonList : PictureButton
                      GraphicsUnit.Pixel, attrTransparent);
 
          // Company underline
-         if (blCompanyUnderline != -1) {
+         if (intCompanyUnderline != -1) {
             g.FillRectangle(brushUnderline,
-                            (int)xPos + (int)g.MeasureString(strCompany.Substring(0, blCompanyUnderline), this.Font).Width - intXScroll,
+                            (int)xPos + (int)g.MeasureString(strCompany.Substring(0, intCompanyUnderline), this.Font).Width - intXScroll,
                             (int)(yPos + szCompany.Height - intUnderlineHeight1),
-                            (int)g.MeasureString(strCompany.Substring(blCompanyUnderline, intUnderlineLength), this.Font).Width,
+                            (int)g.MeasureString(strCompany.Substring(intCompanyUnderline, intUnderlineLength), this.Font).Width,
                             intUnderlineHeight1);
          }
 

@@ -27,9 +27,9 @@ namespace SDialer
 		private string strName2 = "";
 		private string strCompany = "";
 
-		public int blName1Underline = -1;
-		public int blName2Underline = -1;
-		public int blCompanyUnderline = -1;
+		public int intName1Underline = -1;
+		public int intName2Underline = -1;
+		public int intCompanyUnderline = -1;
 
 		public int intUnderlineLength = 0;
 
@@ -79,9 +79,9 @@ namespace SDialer
 			strName2 = "";
 			strCompany = "";
 
-			blName1Underline = -1;
-			blName2Underline = -1;
-			blCompanyUnderline = -1;
+			intName1Underline = -1;
+			intName2Underline = -1;
+			intCompanyUnderline = -1;
 
 			intUnderlineLength = 0;
 			Visible = false;
@@ -139,21 +139,21 @@ namespace SDialer
 
 				// An underline index must lie within the name, with intUnderlineLength characters
 				// left after it, or Substring throws.
-				if (blName1Underline != -1)
+				if (intName1Underline != -1)
 				{
-					e.FillRectangle(scbUnderline, (int)fltHPos + (int)(e.MeasureString(strName1.Substring(0, blName1Underline), Font)).Width, 
+					e.FillRectangle(scbUnderline, (int)fltHPos + (int)(e.MeasureString(strName1.Substring(0, intName1Underline), Font)).Width, 
 						(int)(fltSPos + szFont1.Height - intUnderlineHeight),
-						(int)e.MeasureString(strName1.Substring(blName1Underline, intUnderlineLength), Font).Width, intUnderlineHeight);
+						(int)e.MeasureString(strName1.Substring(intName1Underline, intUnderlineLength), Font).Width, intUnderlineHeight);
 				}
 
 				e.DrawString(strName1, Font, scbA, fltHPos, fltSPos);
 				e.DrawString(strPad, Font, scbA, fltHPos + szFont1.Width, fltSPos);
 
-				if (blName2Underline != -1)
+				if (intName2Underline != -1)
 				{
-					e.FillRectangle(scbUnderline, (int)(fltHPos + szFont1.Width + fltPadLenght) + (int)(e.MeasureString(strName2.Substring(0, blName2Underline), Font)).Width, 
+					e.FillRectangle(scbUnderline, (int)(fltHPos + szFont1.Width + fltPadLenght) + (int)(e.MeasureString(strName2.Substring(0, intName2Underline), Font)).Width, 
 						(int)(fltSPos + szFont2.Height - intUnderlineHeight),
-						(int)e.MeasureString(strName2.Substring(blName2Underline, intUnderlineLength), Font).Width, intUnderlineHeight);
+						(int)e.MeasureString(strName2.Substring(intName2Underline, intUnderlineLength), Font).Width, intUnderlineHeight);
 				}
 
 				e.DrawString(strName2, Font, scbA, fltHPos + szFont1.Width + fltPadLenght, fltSPos);
@@ -178,11 +178,11 @@ namespace SDialer
 				if (blalwaysoffsetlen > 0)
 					intStringOffset = (int)(intTicCount % (blalwaysoffsetlen + 15));
 
-				if (blName1Underline != -1)
+				if (intName1Underline != -1)
 				{
-					e.FillRectangle(scbUnderline, (int)fltHPos + (int)(e.MeasureString(strName1.Substring(0, blName1Underline), Font)).Width - intStringOffset, 
+					e.FillRectangle(scbUnderline, (int)fltHPos + (int)(e.MeasureString(strName1.Substring(0, intName1Underline), Font)).Width - intStringOffset, 
 						(int)(fltSPos + szFont1.Height - intUnderlineHeight),
-						(int)e.MeasureString(strName1.Substring(blName1Underline, intUnderlineLength), Font).Width, intUnderlineHeight);
+						(int)e.MeasureString(strName1.Substring(intName1Underline, intUnderlineLength), Font).Width, intUnderlineHeight);
 				}
 
 				e.DrawString(strName1, Font, scbA, fltHPos - intStringOffset, fltSPos);
@@ -200,11 +200,11 @@ namespace SDialer
 				if (blalwaysoffsetlen > 0)
 					intStringOffset = (int)(intTicCount % (blalwaysoffsetlen + 15));
 
-				if (blName2Underline != -1)
+				if (intName2Underline != -1)
 				{
-					e.FillRectangle(scbUnderline, (int)fltHPos + (int)(e.MeasureString(strName2.Substring(0, blName2Underline), Font)).Width - intStringOffset, 
+					e.FillRectangle(scbUnderline, (int)fltHPos + (int)(e.MeasureString(strName2.Substring(0, intName2Underline), Font)).Width - intStringOffset, 
 						(int)(fltSPos + szFont2.Height - intUnderlineHeight),
-						(int)e.MeasureString(strName2.Substring(blName2Underline, intUnderlineLength), Font).Width, intUnderlineHeight);
+						(int)e.MeasureString(strName2.Substring(intName2Underline, intUnderlineLength), Font).Width, intUnderlineHeight);
 				}
 
 				e.DrawString(strName2, Font, scbA, fltHPos - intStringOffset, fltSPos);
@@ -229,11 +229,11 @@ namespace SDialer
 				e.DrawImage(bmWork, new Rectangle((int)fltHPos - bmWork.Width - intStringOffset, (int)fltSPos + 1, bmWork.Width, bmWork.Height), 
 					0, 0, bmWork.Width, bmWork.Height, gpuPixel, attrTransparent);
 
-				if (blCompanyUnderline != -1)
+				if (intCompanyUnderline != -1)
 				{
-					e.FillRectangle(scbUnderline, (int)fltHPos + (int)(e.MeasureString(strCompany.Substring(0, blCompanyUnderline), Font)).Width - intStringOffset, 
+					e.FillRectangle(scbUnderline, (int)fltHPos + (int)(e.MeasureString(strCompany.Substring(0, intCompanyUnderline), Font)).Width - intStringOffset, 
 						(int)(fltSPos + szFontC.Height - intUnderlineHeight),
-						(int)e.MeasureString(strCompany.Substring(blCompanyUnderline, intUnderlineLength), Font).Width, intUnderlineHeight);
+						(int)e.MeasureString(strCompany.Substring(intCompanyUnderline, intUnderlineLength), Font).Width, intUnderlineHeight);
 				}
 
 				e.DrawString(strCompany, Font, scbA, fltHPos - intStringOffset, fltSPos);

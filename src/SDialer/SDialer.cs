@@ -1923,19 +1923,19 @@ namespace SDialer
                         imgButtonList[i].Name1 = cc.strFirstName;
                         imgButtonList[i].Name2 = cc.strLastName;
 
-                        imgButtonList[i].blName1Underline = pc.blFirstName;
-                        imgButtonList[i].blName2Underline = pc.blLastName;
+                        imgButtonList[i].intName1Underline = pc.blFirstName;
+                        imgButtonList[i].intName2Underline = pc.blLastName;
                     }
                     else
                     {
                         imgButtonList[i].Name1 = cc.strLastName;
                         imgButtonList[i].Name2 = cc.strFirstName;
 
-                        imgButtonList[i].blName1Underline = pc.blLastName;
-                        imgButtonList[i].blName2Underline = pc.blFirstName;
+                        imgButtonList[i].intName1Underline = pc.blLastName;
+                        imgButtonList[i].intName2Underline = pc.blFirstName;
                     }
                     imgButtonList[i].CName = cc.strCompanyName;
-                    imgButtonList[i].blCompanyUnderline = pc.blCompanyName;
+                    imgButtonList[i].intCompanyUnderline = pc.blCompanyName;
 
                     imgButtonList[i].intUnderlineLength = intUnderlineLenght;
                     // A hidden row is shown, which repaints it. An already visible row needs an

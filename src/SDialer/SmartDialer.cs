@@ -2069,18 +2069,18 @@ namespace SDialer
 					{
 						imgButtonList[i].Name1 = b.strFirstName;
 						imgButtonList[i].Name2 = b.strLastName;
-						imgButtonList[i].blName1Underline = a.MarkerAt[0];
-						imgButtonList[i].blName2Underline = a.MarkerAt[1];
+						imgButtonList[i].intName1Underline = a.MarkerAt[0];
+						imgButtonList[i].intName2Underline = a.MarkerAt[1];
 					}
 					else
 					{
 						imgButtonList[i].Name1 = b.strLastName;
 						imgButtonList[i].Name2 = b.strFirstName;
-						imgButtonList[i].blName1Underline = a.MarkerAt[1];
-						imgButtonList[i].blName2Underline = a.MarkerAt[0];
+						imgButtonList[i].intName1Underline = a.MarkerAt[1];
+						imgButtonList[i].intName2Underline = a.MarkerAt[0];
 					}
 					imgButtonList[i].CName = b.strCompanyName;
-					imgButtonList[i].blCompanyUnderline = a.MarkerAt[2];
+					imgButtonList[i].intCompanyUnderline = a.MarkerAt[2];
 					imgButtonList[i].intUnderlineLength = intUnderlineLenght;
 
 					if (!imgButtonList[i].Visible)

@@ -56,9 +56,9 @@ namespace SDialer.Tests
                 {
                     Assert.Equal("62", Dialer.Get<DisplayButton>(Dialer.Form, "imgDisplay").Text);
                     Assert.Equal(new[] { "Anna Maria", "Mark", "Mary", "" }, rows.Select(r => Dialer.Get<string>(r, "strName1")));
-                    Assert.Equal(5, rows[0].blName1Underline);
-                    Assert.Equal(-1, rows[0].blName2Underline);
-                    Assert.Equal(0, rows[2].blName1Underline);
+                    Assert.Equal(5, rows[0].intName1Underline);
+                    Assert.Equal(-1, rows[0].intName2Underline);
+                    Assert.Equal(0, rows[2].intName1Underline);
                     Assert.Equal(2, rows[2].intUnderlineLength);
                 });
                 Assert.Equal(new[] { "", "", "", "", "", "", "", "R", "", "" }, KeyLetters());
@@ -195,9 +195,9 @@ namespace SDialer.Tests
                 Key(6);
                 Dialer.Ui(() =>
                 {
-                    Assert.Equal(5, rows[0].blName1Underline);
-                    Assert.Equal(-1, rows[1].blName1Underline);
-                    Assert.Equal(0, rows[1].blName2Underline);
+                    Assert.Equal(5, rows[0].intName1Underline);
+                    Assert.Equal(-1, rows[1].intName1Underline);
+                    Assert.Equal(0, rows[1].intName2Underline);
                 });
                 Dialer.Click(Dialer.Get<PictureButton>(Dialer.Form, "imgButtonClear"));
                 Key(2);
@@ -215,7 +215,7 @@ namespace SDialer.Tests
                 Key(2);
                 Assert.Equal(new[] { "Anna Maria", "Sam", "", "" }, Rows());
                 PictureButtonList row = Dialer.Get<PictureButtonList[]>(Dialer.Form, "imgButtonList")[1];
-                Assert.Equal(1, Dialer.Ui(() => row.blName1Underline));
+                Assert.Equal(1, Dialer.Ui(() => row.intName1Underline));
             });
         }
     }

@@ -392,10 +392,10 @@ namespace SDialer
         }
         private void pictureButtonCall_Click(object sender, EventArgs e)
         {
-            string intTempNumber = CallNumber;
-            if (intTempNumber.Length > 0)
+            string strTempNumber = CallNumber;
+            if (strTempNumber.Length > 0)
             {
-                Phone.MakeCall(intTempNumber);
+                Phone.MakeCall(strTempNumber);
                 // The dialer window is minimized so the call screen is visible.
                 Windows.ShowWindow(SDialerHandle, Windows.SHOWWINDOW.SW_MINIMIZE);
             }

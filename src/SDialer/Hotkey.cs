@@ -26,8 +26,8 @@ namespace SDialer
 
         public static void Save()
         {
-            string str = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\HotKeys.set";
-            FileStream output = new FileStream(str, FileMode.Create);
+            string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\HotKeys.set";
+            FileStream output = new FileStream(path, FileMode.Create);
             BinaryWriter writer = new BinaryWriter(output);
             // Each slot is written as an Int32 followed by two length-prefixed strings. Load reads
             // the same order, so the two must change together.
@@ -49,7 +49,7 @@ namespace SDialer
 
         public static bool Load()
         {
-            bool flag = false;
+            bool blLoaded = false;
             string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\HotKeys.set";
             if (File.Exists(path))
             {
@@ -67,7 +67,7 @@ namespace SDialer
                             PhoneNumber[i] = reader.ReadString();
                             ContactName[i] = reader.ReadString();
                         }
-                        flag = true;
+                        blLoaded = true;
                     }
                 }
                 catch (EndOfStreamException exception)
@@ -79,7 +79,7 @@ namespace SDialer
                     reader.Close();
                 }
             }
-            return flag;
+            return blLoaded;
         }
     }
 }

@@ -51,14 +51,14 @@ namespace Vibration
      try
      {
      
-       WindowsCE.Forms.Led bl1 =  new WindowsCE.Forms.Led ();
+       WindowsCE.Forms.Led ledVibrator =  new WindowsCE.Forms.Led ();
        // Switches LED index 1 on for intVibrateTime ms, then off again.
-       bl1.SetLedStatus(1,WindowsCE.Forms.Led.LedState.On )  ;            
+       ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.On )  ;            
        
       blCurrentlyVibrating = true ;
       Thread.Sleep(intVibrateTime);
 
-      bl1.SetLedStatus(1,WindowsCE.Forms.Led.LedState.Off )  ;              
+      ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.Off )  ;              
         
       Thread.Sleep(0);
 
@@ -82,21 +82,21 @@ namespace Vibration
      try
      {
      
-       WindowsCE.Forms.Led bl1 =  new WindowsCE.Forms.Led();
-       bl1.SetLedStatus(1,WindowsCE.Forms.Led.LedState.On )  ;            
+       WindowsCE.Forms.Led ledVibrator =  new WindowsCE.Forms.Led();
+       ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.On )  ;            
        
       blCurrentlyVibrating = true ;
       Thread.Sleep(intVibrateTime);
 
-      bl1.SetLedStatus(1,WindowsCE.Forms.Led.LedState.Off )  ;              
+      ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.Off )  ;              
         
       // Two pulses with a 100 ms gap: with the default 150 ms each, the pattern lasts about 400
       // ms.
       Thread.Sleep(100);
-      bl1.SetLedStatus(1,WindowsCE.Forms.Led.LedState.On )  ;            
+      ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.On )  ;            
       Thread.Sleep(intVibrateTime);
 
-      bl1.SetLedStatus(1,WindowsCE.Forms.Led.LedState.Off )  ;              
+      ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.Off )  ;              
         
       Thread.Sleep(0);
 
@@ -117,7 +117,7 @@ namespace Vibration
     {
      
      
-      WindowsCE.Forms.Led bl1 =  new WindowsCE.Forms.Led();
+      WindowsCE.Forms.Led ledVibrator =  new WindowsCE.Forms.Led();
       
       blCurrentlyVibrating = false ;
     

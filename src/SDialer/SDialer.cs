@@ -1504,9 +1504,9 @@ namespace SDialer
             #endregion Keyboard_settings
 
             #region Vibration_Options
-            dlgTune.checkBox1.Checked = Vibration.Vibration.blVibrateEnabled;
-            dlgTune.numericUpDown1.Enabled = Vibration.Vibration.blVibrateEnabled;
-            dlgTune.numericUpDown1.Value = Vibration.Vibration.intVibrateTime;
+            dlgTune.chbVibrate.Checked = Vibration.Vibration.blVibrateEnabled;
+            dlgTune.nudVibrateTime.Enabled = Vibration.Vibration.blVibrateEnabled;
+            dlgTune.nudVibrateTime.Value = Vibration.Vibration.intVibrateTime;
             #endregion Vibration_Options
 
             #region Contact_name_ordering
@@ -1525,9 +1525,9 @@ namespace SDialer
             dlgTune.Keyboard = enKeybInUse;
             #endregion KbdInUse
 
-            dlgTune.checkBox3.Checked = PictureButtonNumPad.blKeybAutoScale;
+            dlgTune.chbKeybAutoScale.Checked = PictureButtonNumPad.blKeybAutoScale;
 
-            dlgTune.checkBox4.Checked = blLeftHandKeyboard;
+            dlgTune.chbLeftHand.Checked = blLeftHandKeyboard;
         }
 
         private void DlgSettingsOptionsGet()
@@ -1557,8 +1557,8 @@ namespace SDialer
             strLoadedBTextB[9] = dlgTune.textBoxAlt9.Text;
             strLoadedBTextB[0] = dlgTune.textBoxAlt10.Text;
 
-            Vibration.Vibration.blVibrateEnabled = dlgTune.checkBox1.Checked;
-            Vibration.Vibration.intVibrateTime = (int)dlgTune.numericUpDown1.Value;
+            Vibration.Vibration.blVibrateEnabled = dlgTune.chbVibrate.Checked;
+            Vibration.Vibration.intVibrateTime = (int)dlgTune.nudVibrateTime.Value;
 
             // Re-sorting reorders collContacts, so the count is zeroed to force callers to reread
             // before indexing alContacts again.
@@ -1611,9 +1611,9 @@ namespace SDialer
 
             enKeybInUse = dlgTune.Keyboard;
 
-            PictureButtonNumPad.blKeybAutoScale = dlgTune.checkBox3.Checked;
+            PictureButtonNumPad.blKeybAutoScale = dlgTune.chbKeybAutoScale.Checked;
 
-            blLeftHandKeyboard = dlgTune.checkBox4.Checked;
+            blLeftHandKeyboard = dlgTune.chbLeftHand.Checked;
 
             SetKeyboardLayout();
 

@@ -59,21 +59,21 @@ namespace SDialer
             this.lbOrder = new System.Windows.Forms.Label();
             this.rbFirstLast = new System.Windows.Forms.RadioButton();
             this.rbLastFirst = new System.Windows.Forms.RadioButton();
-            this.checkBox4 = new System.Windows.Forms.CheckBox();
-            this.checkBox3 = new System.Windows.Forms.CheckBox();
+            this.chbLeftHand = new System.Windows.Forms.CheckBox();
+            this.chbKeybAutoScale = new System.Windows.Forms.CheckBox();
             this.chbPicture = new System.Windows.Forms.CheckBox();
             this.chbScrollLongText = new System.Windows.Forms.CheckBox();
             this.chbSearchAtBeginOfWord = new System.Windows.Forms.CheckBox();
             this.chbSkipEmpty = new System.Windows.Forms.CheckBox();
             this.chbSkipFaxes = new System.Windows.Forms.CheckBox();
             this.chbEnableEdit = new System.Windows.Forms.CheckBox();
-            this.checkBox1 = new System.Windows.Forms.CheckBox();
+            this.chbVibrate = new System.Windows.Forms.CheckBox();
             this.chbInformOnConnection = new System.Windows.Forms.CheckBox();
             this.chbSuspendAfterTalk = new System.Windows.Forms.CheckBox();
             this.chbUseGreenKey = new System.Windows.Forms.CheckBox();
             this.chbLoadOnStartup = new System.Windows.Forms.CheckBox();
             this.lbPulse = new System.Windows.Forms.Label();
-            this.numericUpDown1 = new System.Windows.Forms.NumericUpDown();
+            this.nudVibrateTime = new System.Windows.Forms.NumericUpDown();
             this.mainMenu1.MenuItems.Add(this.mnOK);
             this.mainMenu1.MenuItems.Add(this.mnCancel);
             // 
@@ -345,8 +345,8 @@ namespace SDialer
             // tabView
             // 
             this.tabView.Controls.Add(this.pnOrder);
-            this.tabView.Controls.Add(this.checkBox4);
-            this.tabView.Controls.Add(this.checkBox3);
+            this.tabView.Controls.Add(this.chbLeftHand);
+            this.tabView.Controls.Add(this.chbKeybAutoScale);
             this.tabView.Controls.Add(this.chbPicture);
             this.tabView.Controls.Add(this.chbScrollLongText);
             this.tabView.Controls.Add(this.chbSearchAtBeginOfWord);
@@ -381,17 +381,17 @@ namespace SDialer
             this.rbLastFirst.Size = new System.Drawing.Size(224, 20);
             this.rbLastFirst.Text = "Last, First";
             // 
-            // checkBox4
+            // chbLeftHand
             // 
-            this.checkBox4.Location = new System.Drawing.Point(4, 68);
-            this.checkBox4.Size = new System.Drawing.Size(224, 22);
-            this.checkBox4.Text = "Left-handed keypad";
+            this.chbLeftHand.Location = new System.Drawing.Point(4, 68);
+            this.chbLeftHand.Size = new System.Drawing.Size(224, 22);
+            this.chbLeftHand.Text = "Left-handed keypad";
             // 
-            // checkBox3
+            // chbKeybAutoScale
             // 
-            this.checkBox3.Location = new System.Drawing.Point(4, 92);
-            this.checkBox3.Size = new System.Drawing.Size(224, 22);
-            this.checkBox3.Text = "Scale key letters to fit";
+            this.chbKeybAutoScale.Location = new System.Drawing.Point(4, 92);
+            this.chbKeybAutoScale.Size = new System.Drawing.Size(224, 22);
+            this.chbKeybAutoScale.Text = "Scale key letters to fit";
             // 
             // chbPicture
             // 
@@ -431,21 +431,21 @@ namespace SDialer
             // 
             // tabCalls
             // 
-            this.tabCalls.Controls.Add(this.checkBox1);
+            this.tabCalls.Controls.Add(this.chbVibrate);
             this.tabCalls.Controls.Add(this.chbInformOnConnection);
             this.tabCalls.Controls.Add(this.chbSuspendAfterTalk);
             this.tabCalls.Controls.Add(this.chbUseGreenKey);
             this.tabCalls.Controls.Add(this.chbLoadOnStartup);
             this.tabCalls.Controls.Add(this.lbPulse);
-            this.tabCalls.Controls.Add(this.numericUpDown1);
+            this.tabCalls.Controls.Add(this.nudVibrateTime);
             this.tabCalls.Text = "Calls";
             // 
-            // checkBox1
+            // chbVibrate
             // 
-            this.checkBox1.Location = new System.Drawing.Point(4, 4);
-            this.checkBox1.Size = new System.Drawing.Size(224, 22);
-            this.checkBox1.Text = "Vibration";
-            this.checkBox1.CheckStateChanged += new System.EventHandler(this.checkBox1_CheckStateChanged);
+            this.chbVibrate.Location = new System.Drawing.Point(4, 4);
+            this.chbVibrate.Size = new System.Drawing.Size(224, 22);
+            this.chbVibrate.Text = "Vibration";
+            this.chbVibrate.CheckStateChanged += new System.EventHandler(this.chbVibrate_CheckStateChanged);
             // 
             // lbPulse
             // 
@@ -453,14 +453,14 @@ namespace SDialer
             this.lbPulse.Size = new System.Drawing.Size(120, 20);
             this.lbPulse.Text = "Pulse length, ms";
             // 
-            // numericUpDown1
+            // nudVibrateTime
             // 
-            this.numericUpDown1.Location = new System.Drawing.Point(144, 28);
-            this.numericUpDown1.Size = new System.Drawing.Size(70, 22);
-            this.numericUpDown1.Increment = new decimal(new int[] {10, 0, 0, 0});
-            this.numericUpDown1.Maximum = new decimal(new int[] {2000, 0, 0, 0});
-            this.numericUpDown1.Minimum = new decimal(new int[] {10, 0, 0, 0});
-            this.numericUpDown1.Value = new decimal(new int[] {150, 0, 0, 0});
+            this.nudVibrateTime.Location = new System.Drawing.Point(144, 28);
+            this.nudVibrateTime.Size = new System.Drawing.Size(70, 22);
+            this.nudVibrateTime.Increment = new decimal(new int[] {10, 0, 0, 0});
+            this.nudVibrateTime.Maximum = new decimal(new int[] {2000, 0, 0, 0});
+            this.nudVibrateTime.Minimum = new decimal(new int[] {10, 0, 0, 0});
+            this.nudVibrateTime.Value = new decimal(new int[] {150, 0, 0, 0});
             // 
             // chbInformOnConnection
             // 
@@ -548,20 +548,20 @@ namespace SDialer
         private System.Windows.Forms.Label lbOrder;
         private System.Windows.Forms.RadioButton rbFirstLast;
         private System.Windows.Forms.RadioButton rbLastFirst;
-        public System.Windows.Forms.CheckBox checkBox4;
-        public System.Windows.Forms.CheckBox checkBox3;
+        public System.Windows.Forms.CheckBox chbLeftHand;
+        public System.Windows.Forms.CheckBox chbKeybAutoScale;
         public System.Windows.Forms.CheckBox chbPicture;
         public System.Windows.Forms.CheckBox chbScrollLongText;
         public System.Windows.Forms.CheckBox chbSearchAtBeginOfWord;
         public System.Windows.Forms.CheckBox chbSkipEmpty;
         public System.Windows.Forms.CheckBox chbSkipFaxes;
         public System.Windows.Forms.CheckBox chbEnableEdit;
-        public System.Windows.Forms.CheckBox checkBox1;
+        public System.Windows.Forms.CheckBox chbVibrate;
         public System.Windows.Forms.CheckBox chbInformOnConnection;
         public System.Windows.Forms.CheckBox chbSuspendAfterTalk;
         public System.Windows.Forms.CheckBox chbUseGreenKey;
         public System.Windows.Forms.CheckBox chbLoadOnStartup;
         private System.Windows.Forms.Label lbPulse;
-        public System.Windows.Forms.NumericUpDown numericUpDown1;
+        public System.Windows.Forms.NumericUpDown nudVibrateTime;
     }
 }

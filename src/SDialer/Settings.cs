@@ -95,10 +95,10 @@ namespace SDialer
             }
         }
 
-        private void checkBox1_CheckStateChanged(object sender, EventArgs e)
+        private void chbVibrate_CheckStateChanged(object sender, EventArgs e)
         {
             // The pulse length means something only while vibration is on.
-            numericUpDown1.Enabled = checkBox1.Checked;
+            nudVibrateTime.Enabled = chbVibrate.Checked;
         }
 
         private void mnOK_Click(object sender, EventArgs e)

@@ -1628,15 +1628,15 @@ namespace SDialer
 			dlgTune.textBoxAlt9.Text = strLoadedBTextB[9];
 			dlgTune.textBoxAlt10.Text = strLoadedBTextB[0];
 
-			dlgTune.checkBox1.Checked = Vibration.Vibration.blVibrateEnabled;
-			dlgTune.numericUpDown1.Enabled = Vibration.Vibration.blVibrateEnabled;
-			dlgTune.numericUpDown1.Value = Vibration.Vibration.intVibrateTime;
+			dlgTune.chbVibrate.Checked = Vibration.Vibration.blVibrateEnabled;
+			dlgTune.nudVibrateTime.Enabled = Vibration.Vibration.blVibrateEnabled;
+			dlgTune.nudVibrateTime.Value = Vibration.Vibration.intVibrateTime;
 
 			dlgTune.FirstLast = FirstLastOrder;
 			dlgTune.chbUseGreenKey.Checked = UseGreenKey;
 			dlgTune.Keyboard = enKeybInUse;
-			dlgTune.checkBox3.Checked = PictureButtonNumPad.blKeybAutoScale;
-			dlgTune.checkBox4.Checked = LeftHand;
+			dlgTune.chbKeybAutoScale.Checked = PictureButtonNumPad.blKeybAutoScale;
+			dlgTune.chbLeftHand.Checked = LeftHand;
 			dlgTune.chbEnableEdit.Checked = EnableEditContact;
 			dlgTune.chbLoadOnStartup.Checked = LoadOnStartup;
 			dlgTune.chbPicture.Checked = DisplayContactPicture;
@@ -1675,8 +1675,8 @@ namespace SDialer
 			strLoadedBTextB[9] = dlgTune.textBoxAlt9.Text;
 			strLoadedBTextB[0] = dlgTune.textBoxAlt10.Text;
 
-			Vibration.Vibration.blVibrateEnabled = dlgTune.checkBox1.Checked;
-			Vibration.Vibration.intVibrateTime = (int)(dlgTune.numericUpDown1.Value);
+			Vibration.Vibration.blVibrateEnabled = dlgTune.chbVibrate.Checked;
+			Vibration.Vibration.intVibrateTime = (int)(dlgTune.nudVibrateTime.Value);
 
 			if (FirstLastOrder != dlgTune.FirstLast)
 			{
@@ -1687,8 +1687,8 @@ namespace SDialer
 			}
 			UseGreenKey = dlgTune.chbUseGreenKey.Checked;
 			enKeybInUse = dlgTune.Keyboard;
-			PictureButtonNumPad.blKeybAutoScale = dlgTune.checkBox3.Checked;
-			LeftHand = dlgTune.checkBox4.Checked;
+			PictureButtonNumPad.blKeybAutoScale = dlgTune.chbKeybAutoScale.Checked;
+			LeftHand = dlgTune.chbLeftHand.Checked;
 			EnableEditContact = dlgTune.chbEnableEdit.Checked;
 			LoadOnStartup = dlgTune.chbLoadOnStartup.Checked;
 			DisplayContactPicture = dlgTune.chbPicture.Checked;

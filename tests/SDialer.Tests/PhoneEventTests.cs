@@ -215,7 +215,7 @@ namespace SDialer.Tests
                 Dialer.Reset();
                 Dialer.Start();
                 Settings settings = Dialer.OpenSettings();
-                Dialer.Click(settings.checkBox1);
+                Dialer.Click(settings.chbVibrate);
                 Dialer.Confirm(settings);
                 Dialer.PhoneState(1, OutgoingBit);
                 Dialer.Send(Active);

@@ -64,7 +64,7 @@ namespace SDialer.Tests
                 });
                 Dialer.Click(Dialer.Get<RadioButton>(settings, "rbLastFirst"));
                 Dialer.Click(Dialer.Get<RadioButton>(settings, "rbKeybAB"));
-                Dialer.Click(settings.checkBox3);
+                Dialer.Click(settings.chbKeybAutoScale);
                 Dialer.Confirm(settings);
             });
             Dialer.Run(() =>
@@ -83,7 +83,7 @@ namespace SDialer.Tests
                     Assert.Equal(new[] { "Lat", "Cyr", "JKL", "+" }, new[] { settings.textBoxLang1.Text, settings.textBoxLang2.Text, settings.textBox5.Text, settings.textBoxAlt10.Text });
                     Assert.False(settings.FirstLast);
                     Assert.Equal(KBDINUSE.KEYB_AB, settings.Keyboard);
-                    Assert.False(settings.checkBox3.Checked);
+                    Assert.False(settings.chbKeybAutoScale.Checked);
                 });
             });
         }
@@ -121,11 +121,11 @@ namespace SDialer.Tests
                 Dialer.Start();
                 Settings settings = Dialer.OpenSettings();
                 string letters = Dialer.Ui(() => settings.textBox2.Text);
-                Dialer.Click(settings.checkBox4);
+                Dialer.Click(settings.chbLeftHand);
                 Dialer.Ui(() =>
                 {
                     settings.textBox2.Text = "XYZ";
-                    settings.numericUpDown1.Text = "700";
+                    settings.nudVibrateTime.Text = "700";
                 });
                 Dialer.Ui(() => Dialer.Call(Dialer.Get<MenuItem>(settings, "mnCancel"), "OnClick", System.EventArgs.Empty));
                 Assert.Same(settings, Dialer.OpenSettings());
@@ -134,9 +134,9 @@ namespace SDialer.Tests
                 Assert.Same(settings, Dialer.OpenSettings());
                 Dialer.Ui(() =>
                 {
-                    Assert.False(settings.checkBox4.Checked);
+                    Assert.False(settings.chbLeftHand.Checked);
                     Assert.Equal(letters, settings.textBox2.Text);
-                    Assert.Equal(150, settings.numericUpDown1.Value);
+                    Assert.Equal(150, settings.nudVibrateTime.Value);
                     Assert.Equal(KBDINUSE.KEYB_A, settings.Keyboard);
                 });
                 Dialer.Confirm(settings);
@@ -157,7 +157,7 @@ namespace SDialer.Tests
                 CallLogDlg log = Dialer.Window<CallLogDlg>();
                 Dialer.Ui(() => log.Close());
                 Settings settings = Dialer.OpenSettings();
-                Dialer.Click(settings.checkBox4);
+                Dialer.Click(settings.chbLeftHand);
                 Dialer.Confirm(settings);
                 Dialer.Ui(() =>
                 {
@@ -178,7 +178,7 @@ namespace SDialer.Tests
                 Dialer.WriteContacts("Anna\t\tSmith\t\t5551\t\t");
                 Dialer.Start();
                 Settings settings = Dialer.OpenSettings();
-                Dialer.Ui(() => settings.numericUpDown1.Value = 700);
+                Dialer.Ui(() => settings.nudVibrateTime.Value = 700);
                 Dialer.Confirm(settings);
                 Dialer.Click(Rows()[0]);
                 Dialer.WaitFor(() => Dialer.Output.Contains("Led 1 On"));
@@ -186,8 +186,8 @@ namespace SDialer.Tests
                 Assert.DoesNotContain("Led 1 Off", Dialer.Output);
                 Dialer.WaitFor(() => Dialer.Output.Contains("Led 1 Off"));
                 Dialer.OpenSettings();
-                Dialer.Click(settings.checkBox1);
-                Dialer.Ui(() => Assert.False(settings.numericUpDown1.Enabled));
+                Dialer.Click(settings.chbVibrate);
+                Dialer.Ui(() => Assert.False(settings.nudVibrateTime.Enabled));
                 Dialer.Confirm(settings);
                 Dialer.Click(Rows()[0]);
                 Dialer.Pump(300);

@@ -2147,37 +2147,37 @@ namespace SDialer
                 
 				// Numbers are added in this fixed order; the second argument is passed to the
 				// display together with a label from strCallTypeLables.
-				imgDisplay.AddCallNumber(ctTemp.MobileTelephoneNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.MobileTelephoneNumber, 
 					0, strCallTypeLables[0]);
                 
-				imgDisplay.AddCallNumber(ctTemp.BusinessTelephoneNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.BusinessTelephoneNumber, 
 					2, strCallTypeLables[1]);
                 
-				imgDisplay.AddCallNumber(ctTemp.HomeTelephoneNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.HomeTelephoneNumber, 
 					1, strCallTypeLables[5]);
                 
-				imgDisplay.AddCallNumber(ctTemp.Business2TelephoneNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.Business2TelephoneNumber, 
 					2, strCallTypeLables[2]);
                 
-				imgDisplay.AddCallNumber(ctTemp.Home2TelephoneNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.Home2TelephoneNumber, 
 					1, strCallTypeLables[6]);
                 
-				imgDisplay.AddCallNumber(ctTemp.CompanyTelephoneNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.CompanyTelephoneNumber, 
 					2, strCallTypeLables[3]);
                 
-				imgDisplay.AddCallNumber(ctTemp.CarTelephoneNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.CarTelephoneNumber, 
 					5, strCallTypeLables[8]);
                 
-				imgDisplay.AddCallNumber(ctTemp.AssistantTelephoneNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.AssistantTelephoneNumber, 
 					4, strCallTypeLables[4]);
                 
-				imgDisplay.AddCallNumber(ctTemp.RadioTelephoneNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.RadioTelephoneNumber, 
 					6, strCallTypeLables[7]);
                 
-				imgDisplay.AddCallNumber(ctTemp.BusinessFaxNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.BusinessFaxNumber, 
 					3, strCallTypeLables[9]);
                 
-				imgDisplay.AddCallNumber(ctTemp.HomeFaxNumber.ToString(), 
+				imgDisplay.AddCallNumber(ctTemp.HomeFaxNumber, 
 					3, strCallTypeLables[10]);
                 
 				imgDisplay.Invalidate();

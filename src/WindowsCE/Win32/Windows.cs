@@ -102,8 +102,7 @@ namespace WindowsCE.Win32
         /// </summary>
         public static IntPtr FindWindow(string lpClassName, string lpWindowName)
         {
-            IntPtr hwnd = IntPtr.Zero;
-            hwnd = FindWindowCE(lpClassName, lpWindowName);
+            IntPtr hwnd = FindWindowCE(lpClassName, lpWindowName);
             if (hwnd == IntPtr.Zero)
                 throw new Exception("Failed to find Window");
 

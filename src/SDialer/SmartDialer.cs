@@ -232,15 +232,15 @@ namespace SDialer
 		{
 			get
 			{
-				IntPtr a = Windows.FindWindowCE("SDCAP", "sdcap");
-				if (a != IntPtr.Zero) return true;
+				IntPtr hwndSdcap = Windows.FindWindowCE("SDCAP", "sdcap");
+				if (hwndSdcap != IntPtr.Zero) return true;
 				return false;
 			}
 			set
 			{
-				IntPtr a = Windows.FindWindowCE("SDCAP", "sdcap");
+				IntPtr hwndSdcap = Windows.FindWindowCE("SDCAP", "sdcap");
 				Microsoft.WindowsCE.Forms.Message msg = 
-					Microsoft.WindowsCE.Forms.Message.Create(a, 
+					Microsoft.WindowsCE.Forms.Message.Create(hwndSdcap, 
 					WM_CLOSE, 
 					IntPtr.Zero, 
 					IntPtr.Zero);
@@ -250,14 +250,14 @@ namespace SDialer
 				{
 					// Any running helper is closed synchronously first, so only one instance
 					// receives our window handle.
-					if (a != IntPtr.Zero) Microsoft.WindowsCE.Forms.MessageWindow.SendMessage(ref msg);
+					if (hwndSdcap != IntPtr.Zero) Microsoft.WindowsCE.Forms.MessageWindow.SendMessage(ref msg);
 					// The helper gets our message window handle as its only argument.
 					Windows.ProcessStart(strAppPath + @"\sdcap.exe", msgWindow.Hwnd.ToString());
 				}
 				else if (!value)
 				{
 					// Posted, not sent, so turning the option off does not wait on the helper.
-					if (a != IntPtr.Zero) Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref msg);
+					if (hwndSdcap != IntPtr.Zero) Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref msg);
 				}
 			}
 		}
@@ -511,14 +511,14 @@ namespace SDialer
 					{
 						if (xmlReader.Read("TextColor"))
 						{
-							Color a = xmlReader.ReadColor();
-							for (int i=0; i<4; i++) imgButtonList[i].ForeColor = a;
+							Color color = xmlReader.ReadColor();
+							for (int i=0; i<4; i++) imgButtonList[i].ForeColor = color;
 						}
 						if (xmlReader.Read("SelectedTextColor")) PictureButtonList.colorActiveText = xmlReader.ReadColor();
 						if (xmlReader.Read("Font"))
 						{
-							Font a = xmlReader.ReadFont();
-							for (int i=0; i<4; i++) imgButtonList[i].Font = a;
+							Font font = xmlReader.ReadFont();
+							for (int i=0; i<4; i++) imgButtonList[i].Font = font;
 						}
 						if (xmlReader.Read("UnderlineColor")) PictureButtonList.colorUnredline = xmlReader.ReadColor();
 						if (xmlReader.ReadAttribute(3)) 
@@ -535,17 +535,17 @@ namespace SDialer
 					{
 						if (xmlReader.Read("LongClickTextColor"))
 						{
-							Color a = xmlReader.ReadColor();
-							for (int i=1; i<10; i++) imgButton[i].ForeColor = a;
+							Color color = xmlReader.ReadColor();
+							for (int i=1; i<10; i++) imgButton[i].ForeColor = color;
 						}
 						if (xmlReader.Read("BackgroundColorLongClickText"))
 						{
-							Color a = xmlReader.ReadColor();
+							Color color = xmlReader.ReadColor();
 							bool blColorBkgLongClickTextEnabled = false;
 							if (xmlReader.ReadAttribute(3))  blColorBkgLongClickTextEnabled = xmlReader.Value.ToLower()=="yes";
 							for (int i=2; i<10; i++)
 							{
-								imgButton[i].colorBkgLongClickText = a;
+								imgButton[i].colorBkgLongClickText = color;
 								imgButton[i].blColorBkgLongClickTextEnabled = blColorBkgLongClickTextEnabled;
 							}
 						}
@@ -565,18 +565,18 @@ namespace SDialer
 						}
 						if (xmlReader.Read("LongClickFont")) 
 						{
-							Font a = xmlReader.ReadFont();
-							for (int i=1; i<10; i++) imgButton[i].RightTopFont = a;
+							Font font = xmlReader.ReadFont();
+							for (int i=1; i<10; i++) imgButton[i].RightTopFont = font;
 						}
 						if (xmlReader.Read("Font"))
 						{
-							Font a = xmlReader.ReadFont();
-							for (int i=0; i<10; i++) imgButton[i].Font = a;
+							Font font = xmlReader.ReadFont();
+							for (int i=0; i<10; i++) imgButton[i].Font = font;
 						}
 						if (xmlReader.Read("SmallFont"))
 						{
-							Font a = xmlReader.ReadFont();
-							for (int i=0; i<10; i++) imgButton[i].SmallFont = a;
+							Font font = xmlReader.ReadFont();
+							for (int i=0; i<10; i++) imgButton[i].SmallFont = font;
 						}
 					}
 					if (xmlReader.Read("BtnNumPad_0"))
@@ -1008,8 +1008,8 @@ namespace SDialer
 		/// </summary>
 		private void imgButtonList_AutoClick(object sender, EventArgs e)
 		{
-			PictureButtonList a = (PictureButtonList)sender;
-			int intCntNum = intActiveContactIndexElement + a.intButtonNum;
+			PictureButtonList listButton = (PictureButtonList)sender;
+			int intCntNum = intActiveContactIndexElement + listButton.intButtonNum;
 			if ((intCntNum >= 0 )&&(intCntNum  < alPossibleContacts.Count))
 			{
 				int n = ((stContact)alContacts[((stPossibleContact)alPossibleContacts[intCntNum]).intIndex]).intCntIndex;
@@ -1022,16 +1022,16 @@ namespace SDialer
 
 		private void imgButtonList_Click(object sender, EventArgs e)
 		{
-			PictureButtonList a = (PictureButtonList)sender;
+			PictureButtonList listButton = (PictureButtonList)sender;
 			// Tapping the row that is already selected cycles through that contact's numbers
 			// instead of reloading it.
-			if (intLastPressedListButton == a.intButtonNum + intActiveContactIndexElement)
+			if (intLastPressedListButton == listButton.intButtonNum + intActiveContactIndexElement)
 			{
 				imgDisplay.DisplayNext();
 			}
 			else
 			{
-				intLastPressedListButton = intActiveContactIndexElement + a.intButtonNum;
+				intLastPressedListButton = intActiveContactIndexElement + listButton.intButtonNum;
 				buttonMemberListClick(intLastPressedListButton);
 				SetContactLabels(intActiveContactIndexElement);
 			}
@@ -1280,12 +1280,12 @@ namespace SDialer
 		private void SetLastCall()
 		{
 			CallLog clog = new CallLog();
-			long a = clog.LastMissedCallTime;
-			long b = SDRegistry.LastMissedCallTime;
+			long lngLogMissedCall = clog.LastMissedCallTime;
+			long lngStoredMissedCall = SDRegistry.LastMissedCallTime;
 			// A stored time of 0 means none was stored yet: it is seeded and no mark is shown.
 			// Only a missed call newer than the stored one sets the mark.
-			if (b==0) SDRegistry.LastMissedCallTime = a;
-			else if (a > b)
+			if (lngStoredMissedCall==0) SDRegistry.LastMissedCallTime = lngLogMissedCall;
+			else if (lngLogMissedCall > lngStoredMissedCall)
 			{
 				imgButtonCall.NeedClick = true;
 				imgButtonCall.Invalidate();
@@ -1486,16 +1486,16 @@ namespace SDialer
 			{
 				// A letter is mapped to the first key whose text contains it. The search then
 				// uses just that letter, not the whole key.
-				char a = char.ToLower(e.KeyChar);
+				char chTyped = char.ToLower(e.KeyChar);
 				for (int i=0; i<10; i++)
 				{
-					if ((strBText[i].ToLower().IndexOf(a))!=-1)
+					if ((strBText[i].ToLower().IndexOf(chTyped))!=-1)
 					{
 						intLastPressedListButton = -1;
 						imgDisplay.Clear();
 						imgDisplay.Text += i.ToString();
 						intUnderlineLenght += 1;
-						AddLetters(a.ToString());
+						AddLetters(chTyped.ToString());
 						intActiveContactIndexElement = 0;
 						SetContactLabels(intActiveContactIndexElement);
 						SetSearchedNumpadText();
@@ -1774,9 +1774,9 @@ namespace SDialer
 			intIndex = 0;
 			foreach (stContact contactTemp in alContacts)
 			{
-				stPossibleContact a = new stPossibleContact();
-				a.intIndex = intIndex;
-				alPossibleContacts.Add(a);
+				stPossibleContact possibleContact = new stPossibleContact();
+				possibleContact.intIndex = intIndex;
+				alPossibleContacts.Add(possibleContact);
 
 				// Allowed first letters are the first character of each name field and each
 				// character after a space. For example, "Anna Maria" gives 'A' and 'M'.
@@ -1809,14 +1809,14 @@ namespace SDialer
 					string strTemp = strLoadedBTextA[i];
 					for (int j=0; j<strTemp.Length; j++)
 					{
-						char a = strTemp[j];
-						htPossibleNextLetters[a] = a;
+						char chLetter = strTemp[j];
+						htPossibleNextLetters[chLetter] = chLetter;
 					}
 					strTemp = strLoadedBTextB[i];
 					for (int j=0; j<strTemp.Length; j++)
 					{
-						char a = strTemp[j];
-						htPossibleNextLetters[a] = a;
+						char chLetter = strTemp[j];
+						htPossibleNextLetters[chLetter] = chLetter;
 					}
 				}
 			}
@@ -1859,11 +1859,11 @@ namespace SDialer
 		private string PossibleNextLetters(string strKeyLetters)
 		{
 			System.Text.StringBuilder sbLetters = new System.Text.StringBuilder();
-			foreach (char a in strKeyLetters)
+			foreach (char chLetter in strKeyLetters)
 			{
-				if (htPossibleNextLetters.ContainsKey(char.ToLower(a)) || htPossibleNextLetters.ContainsKey(char.ToUpper(a)))
+				if (htPossibleNextLetters.ContainsKey(char.ToLower(chLetter)) || htPossibleNextLetters.ContainsKey(char.ToUpper(chLetter)))
 				{
-					sbLetters.Append(a);
+					sbLetters.Append(chLetter);
 				}
 			}
 			return sbLetters.ToString();
@@ -1911,12 +1911,12 @@ namespace SDialer
                         
 			// Saves the current collections by reference. New ones are created below instead of
 			// clearing these, so the saved snapshot stays intact for undo.
-			stHistory a = new stHistory();
-			a.alPossibleContacts = alPossibleContacts;
-			a.alPossibleLetterCombinations = alPossibleLetterCombinations;
-			a.htPossibleNextLetters = htPossibleNextLetters;
+			stHistory history = new stHistory();
+			history.alPossibleContacts = alPossibleContacts;
+			history.alPossibleLetterCombinations = alPossibleLetterCombinations;
+			history.htPossibleNextLetters = htPossibleNextLetters;
 
-			stkHistory.Push(a);
+			stkHistory.Push(history);
             
 			htPossibleNextLetters = new Hashtable();
 			alPossibleContacts = new ArrayList();
@@ -1933,7 +1933,7 @@ namespace SDialer
 			string ExtraSymb = (blSearchAtBeginOfWord) ? " " : "";
 			CompareOptions searchOptions = CompareOptions.IgnoreCase | CompareOptions.IgnoreNonSpace | CompareOptions.IgnoreWidth;
 
-			foreach (stPossibleContact p1 in a.alPossibleContacts)
+			foreach (stPossibleContact p1 in history.alPossibleContacts)
 			{   
 				stContact Cnt = (stContact)(alContacts[p1.intIndex]);
 				// Index 0, 1 and 2 are first name, last name and company; MarkerAt uses the same
@@ -1941,7 +1941,7 @@ namespace SDialer
 				string[] CntN = {ExtraSymb + Cnt.strFirstName, ExtraSymb + Cnt.strLastName, ExtraSymb + Cnt.strCompanyName};
 				stPossibleContact p2 = null;
 					
-				foreach (DictionaryEntry de in a.alPossibleLetterCombinations)
+				foreach (DictionaryEntry de in history.alPossibleLetterCombinations)
 				{
 					foreach (char d in strLettersToAdd)
 					{
@@ -2062,25 +2062,25 @@ namespace SDialer
                 
 				if ((intContactArrayElementIndex + i) < alPossibleContacts.Count)
 				{ 
-					stPossibleContact a = (stPossibleContact)(alPossibleContacts[intContactArrayElementIndex + i]);
-					stContact b = (stContact)(alContacts[a.intIndex]);
+					stPossibleContact possibleContact = (stPossibleContact)(alPossibleContacts[intContactArrayElementIndex + i]);
+					stContact contact = (stContact)(alContacts[possibleContact.intIndex]);
 					// The underline markers follow the names when the display order swaps them.
 					if (FirstLastOrder)
 					{
-						imgButtonList[i].Name1 = b.strFirstName;
-						imgButtonList[i].Name2 = b.strLastName;
-						imgButtonList[i].intName1Underline = a.MarkerAt[0];
-						imgButtonList[i].intName2Underline = a.MarkerAt[1];
+						imgButtonList[i].Name1 = contact.strFirstName;
+						imgButtonList[i].Name2 = contact.strLastName;
+						imgButtonList[i].intName1Underline = possibleContact.MarkerAt[0];
+						imgButtonList[i].intName2Underline = possibleContact.MarkerAt[1];
 					}
 					else
 					{
-						imgButtonList[i].Name1 = b.strLastName;
-						imgButtonList[i].Name2 = b.strFirstName;
-						imgButtonList[i].intName1Underline = a.MarkerAt[1];
-						imgButtonList[i].intName2Underline = a.MarkerAt[0];
+						imgButtonList[i].Name1 = contact.strLastName;
+						imgButtonList[i].Name2 = contact.strFirstName;
+						imgButtonList[i].intName1Underline = possibleContact.MarkerAt[1];
+						imgButtonList[i].intName2Underline = possibleContact.MarkerAt[0];
 					}
-					imgButtonList[i].CName = b.strCompanyName;
-					imgButtonList[i].intCompanyUnderline = a.MarkerAt[2];
+					imgButtonList[i].CName = contact.strCompanyName;
+					imgButtonList[i].intCompanyUnderline = possibleContact.MarkerAt[2];
 					imgButtonList[i].intUnderlineLength = intUnderlineLenght;
 
 					if (!imgButtonList[i].Visible)

@@ -249,24 +249,24 @@ namespace SDialer
             if (size.Width > rect.Width)
             {
                 strOut = "";
-                int si, l;
-                si = 0;
-                l = 0;
+                int intLineLength, intLineStart;
+                intLineLength = 0;
+                intLineStart = 0;
                 multiline = true;
-                while (l + si < str.Length)
+                while (intLineStart + intLineLength < str.Length)
                 {
-                    si++;
-                    if (e.MeasureString(str.Substring(l, si), fnt).Width > rect.Width)
+                    intLineLength++;
+                    if (e.MeasureString(str.Substring(intLineStart, intLineLength), fnt).Width > rect.Width)
                     {
                         // The last added character overflowed, so the line ends before it and that
                         // character starts the next line.
-                        strOut += str.Substring(l, si - 1) + "\r\n";
-                        l += si - 1;
-                        si = 0;
+                        strOut += str.Substring(intLineStart, intLineLength - 1) + "\r\n";
+                        intLineStart += intLineLength - 1;
+                        intLineLength = 0;
                     }
                 }
                 // Appends whatever remains after the last break.
-                strOut += str.Substring(l, si);
+                strOut += str.Substring(intLineStart, intLineLength);
             }
             SolidBrush brush = new SolidBrush(this.ForeColor);
             if (multiline)

@@ -1507,8 +1507,8 @@ namespace SDialer
 			{
 				// Digits behave like a keypad press.
 				intLastPressedListButton = -1;
-				int m = e.KeyChar - '0';
-				AddNumber(m, m.ToString());
+				int intDigit = e.KeyChar - '0';
+				AddNumber(intDigit, intDigit.ToString());
 			}
 		}
 

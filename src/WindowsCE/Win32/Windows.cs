@@ -251,13 +251,7 @@ namespace WindowsCE.Win32
         /// </summary>
         public static bool ProcessStart(string cmdline)
         {
-            ProcessInfo pi4 = new ProcessInfo();
-            bool blStarted = CreateProcess(cmdline, null,
-                IntPtr.Zero, IntPtr.Zero, 0,
-                0, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, pi4);
-            CloseHandle(pi4.hThread);
-            CloseHandle(pi4.hProcess);
-            return blStarted;
+            return ProcessStart(cmdline, null);
         }
 
         /// <summary>

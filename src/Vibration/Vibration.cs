@@ -55,7 +55,6 @@ namespace Vibration
        // Switches LED index 1 on for intVibrateTime ms, then off again.
        ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.On )  ;            
        
-      blCurrentlyVibrating = true ;
       Thread.Sleep(intVibrateTime);
 
       ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.Off )  ;              
@@ -85,7 +84,6 @@ namespace Vibration
        WindowsCE.Forms.Led ledVibrator =  new WindowsCE.Forms.Led();
        ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.On )  ;            
        
-      blCurrentlyVibrating = true ;
       Thread.Sleep(intVibrateTime);
 
       ledVibrator.SetLedStatus(1,WindowsCE.Forms.Led.LedState.Off )  ;              
